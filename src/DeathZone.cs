@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class DeathZone : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	
+	void Update () {
+		
+	}
+}
