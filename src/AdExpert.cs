@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using com.ralvetro.services.Analytics;
-using Notification;
+using static Notification;
 using GoogleMobileAds.Api;
 
 using UnityApp.Ads;

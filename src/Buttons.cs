@@ -212,11 +212,15 @@ public class Buttons : MonoBehaviour
     public void SignIn()
     {
         if(debug) Debug.Log("SignIn");
+
+        SocialService.instance.SignIn();
     }
 
     public void SignOut()
     {
         if(debug) Debug.Log("SignOut");
+
+        SocialService.instance.SignOut();
     }
 
     public void StatsPage()

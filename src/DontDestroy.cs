@@ -1,3 +1,5 @@
+using Soomla.Store;
+using Unity.Lang;
 using UnityApp.HouseAd;
 using UnityApp.StoreAd;
 using UnityEngine;
@@ -10,8 +12,8 @@ public class DontDestroy : MonoBehaviour
     public bool freeVC;
 
 	/// <summary>
-	/// The first instance lives across scenes and starts house ads once; copies from later scene
-	/// loads destroy themselves.
+	/// The first instance lives across scenes and starts house ads and the store once; copies from
+	/// later scene loads destroy themselves.
 	/// </summary>
 	void Awake()
     {
@@ -20,6 +22,8 @@ public class DontDestroy : MonoBehaviour
             instance=this;
             DontDestroyOnLoad(this.gameObject);
             HouseAd.Initialize(gameObject,false);
+            SoomlaStore.Initialize(new StoreAssets());
+            _ = Singleton<IStoreEvents>.Instance;
         }
         else
         {

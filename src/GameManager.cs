@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Notification;
+using static Notification;
 using com.ralvetro;
 using com.ralvetro.services.Analytics;
 using GameToChillFor;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Notification;
+using static Notification;
 
 public class GreatScoreShare : MonoBehaviour {
 	public const string KEY_GREAT_SCORE = "keyGreatScore";

@@ -230,7 +230,7 @@ public class Helper : MonoBehaviour
 
     public void MoveTo_Slerp(GameObject obj, Vector3 start, Vector3 end, float time, Action Callback = null)
     {
-        StartCoroutine(MovingTo(obj, start, end, time, Callback));
+        StartCoroutine(MovingTo_Slerp(obj, start, end, time, Callback));
     }
 
     /// <summary>
@@ -263,7 +263,7 @@ public class Helper : MonoBehaviour
 
     public void MoveTo_Slerp(RectTransform rect, Vector3 start, Vector3 end, float time, Action Callback = null)
     {
-        StartCoroutine(MovingTo(rect, start, end, time, Callback));
+        StartCoroutine(MovingTo_Slerp(rect, start, end, time, Callback));
     }
 
     private IEnumerator MovingTo_Slerp(RectTransform rect, Vector3 start, Vector3 end, float time, Action Callback = null)

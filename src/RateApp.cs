@@ -1,6 +1,6 @@
 using System.Linq.Expressions;
 using com.ralvetro.services.Analytics;
-using Notification;
+using static Notification;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -54,7 +54,7 @@ public class SocialService : MonoBehaviour
 	/// <summary>
 	/// When already authenticated, nothing runs and the callback is never called.
 	/// </summary>
-	void SignIn(Action<bool> Callback=null)
+	public void SignIn(Action<bool> Callback=null)
 	{
 		if(!Social.localUser.authenticated)
 		{

@@ -1,0 +1,6 @@
+public enum FullScreenAdType
+{
+    NONE,
+    REVIVAL,
+    INTERSTITIAL
+}

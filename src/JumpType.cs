@@ -1,0 +1,7 @@
+public enum JumpType
+{
+    longJump,
+    normalJump,
+    idleJump,
+    deadJump
+}

@@ -1,0 +1,127 @@
+// Stand-in for the OneSignal push SDK: the init builder keeps the handlers, tags are kept in memory,
+// and a stand-in-only Deliver plays the push server.
+using System.Collections.Generic;
+
+public class OneSignal
+{
+    public enum OSInFocusDisplayOption
+    {
+        None,
+        InAppAlert,
+        Notification
+    }
+
+    public enum LOG_LEVEL
+    {
+        NONE,
+        ERROR,
+        WARN,
+        INFO,
+        DEBUG
+    }
+
+    public delegate void NotificationReceived(OSNotification notification);
+    public delegate void NotificationOpened(OSNotificationOpenedResult result);
+
+    // Stand-in only: the tags sent so far.
+    public static Dictionary<string, string> tags = new Dictionary<string, string>();
+
+    private static NotificationReceived receivedHandler;
+    private static NotificationOpened openedHandler;
+
+    public static UnityBuilder StartInit(string appId, string googleProjectNumber = null)
+    {
+        return new UnityBuilder();
+    }
+
+    public static void SendTag(string key, string value)
+    {
+        tags[key] = value;
+    }
+
+    public static void DeleteTag(string key)
+    {
+        tags.Remove(key);
+    }
+
+    public static void SetLogLevel(LOG_LEVEL logLevel, LOG_LEVEL visualLevel)
+    {
+    }
+
+    // Stand-in only: the push server delivers a notification to the received handler (if one is set).
+    // The handler gets its own copy of additionalData.
+    public static void Deliver(string title, string body, Dictionary<string, object> additionalData)
+    {
+        OSNotificationPayload payload = new OSNotificationPayload
+        {
+            title = title,
+            body = body,
+            additionalData = additionalData == null ? null : new Dictionary<string, object>(additionalData)
+        };
+        receivedHandler?.Invoke(new OSNotification { payload = payload });
+    }
+
+    // Stand-in only (tests): forgets the handlers and the tags.
+    public static void Reset()
+    {
+        receivedHandler = null;
+        openedHandler = null;
+        tags.Clear();
+    }
+
+    public class UnityBuilder
+    {
+        public NotificationReceived notificationReceivedDelegate;
+        public NotificationOpened notificationOpenedDelegate;
+        public OSInFocusDisplayOption displayOption = OSInFocusDisplayOption.InAppAlert;
+        public Dictionary<string, bool> iOSSettings;
+
+        public UnityBuilder HandleNotificationReceived(NotificationReceived inNotificationReceivedDelegate)
+        {
+            notificationReceivedDelegate = inNotificationReceivedDelegate;
+            return this;
+        }
+
+        public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
+        {
+            notificationOpenedDelegate = inNotificationOpenedDelegate;
+            return this;
+        }
+
+        public UnityBuilder InFocusDisplaying(OSInFocusDisplayOption display)
+        {
+            displayOption = display;
+            return this;
+        }
+
+        public UnityBuilder Settings(Dictionary<string, bool> settings)
+        {
+            iOSSettings = settings;
+            return this;
+        }
+
+        // The handlers take effect here.
+        public void EndInit()
+        {
+            receivedHandler = notificationReceivedDelegate;
+            openedHandler = notificationOpenedDelegate;
+        }
+    }
+}
+
+public class OSNotification
+{
+    public OSNotificationPayload payload;
+}
+
+public class OSNotificationOpenedResult
+{
+    public OSNotification notification;
+}
+
+public class OSNotificationPayload
+{
+    public string title;
+    public string body;
+    public Dictionary<string, object> additionalData;
+}

@@ -1,0 +1,20 @@
+// Stand-in for the Android storage permission helper: asking grants at once and prints it.
+using System;
+
+public class Permission
+{
+    private static Permission instance;
+
+    public static Permission Instance
+    {
+        get { return instance ?? (instance = new Permission()); }
+    }
+
+    public bool WriteGranted { get; private set; }
+
+    public void AskWritePermission()
+    {
+        WriteGranted = true;
+        Console.WriteLine("permission: write storage granted");
+    }
+}

@@ -1,0 +1,140 @@
+// Stand-in for Unity's camera, sprite, particle and audio types (UnityEngine): placeholders that
+// keep their settings; nothing is drawn, PlayOneShot prints "sound: <clip name>".
+using System;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float aspect { get; set; } = 0.5625f;
+        public float orthographicSize { get; set; } = 5f;
+        public Color backgroundColor { get; set; } = Color.black;
+
+        // The first enabled camera on an active object.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Component c in Engine.components)
+                {
+                    if (c is Camera cam && !cam.destroyed && cam.enabled && cam.go.activeInHierarchy)
+                    {
+                        return cam;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
+    public class Texture2D : Object
+    {
+        public int width { get; }
+        public int height { get; }
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public float pixelsPerUnit { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+        }
+    }
+
+    public class SpriteRenderer : Component
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool enabled { get; set; } = true;
+
+        // Sprite size in units times |lossyScale|, centred on the position.
+        public Bounds bounds
+        {
+            get
+            {
+                Transform t = transform;
+                Vector3 s = t.lossyScale;
+                float w = 0f, h = 0f;
+                if (sprite is object && sprite.pixelsPerUnit > 0f)
+                {
+                    w = sprite.rect.width / sprite.pixelsPerUnit;
+                    h = sprite.rect.height / sprite.pixelsPerUnit;
+                }
+                return new Bounds(t.position, new Vector3(w * Math.Abs(s.x), h * Math.Abs(s.y), 0f));
+            }
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        public AudioClip()
+        {
+        }
+
+        public AudioClip(string name)
+        {
+            this.name = name;
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public bool mute { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool isPlaying { get; private set; }
+
+        // Prints what would be heard; nothing when muted, disabled, inactive or without a clip.
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (clip is object && !mute && isActiveAndEnabled)
+            {
+                Console.Out.WriteLine("sound: " + clip.name);
+            }
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            PlayOneShot(clip);
+        }
+
+        public void Play()
+        {
+            isPlaying = true;
+            PlayOneShot(clip);
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
+    }
+}

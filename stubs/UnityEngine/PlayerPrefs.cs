@@ -1,0 +1,148 @@
+// Stand-in for Unity's PlayerPrefs (UnityEngine): an in-memory store, kept in the JSON file named by
+// the environment variable UNITY_PLAYERPREFS when it is set.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        public const string FileVariable = "UNITY_PLAYERPREFS";
+
+        // key -> [type ("int", "float" or "string"), value in invariant text]
+        private static Dictionary<string, string[]> store;
+        private static readonly object gate = new object();
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            string v = Get(key, "int");
+            return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
+        }
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            string v = Get(key, "float");
+            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
+        }
+
+        public static void SetFloat(string key, float value)
+        {
+            Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return Get(key, "string") ?? defaultValue;
+        }
+
+        public static void SetString(string key, string value)
+        {
+            Set(key, "string", value ?? "");
+        }
+
+        public static bool HasKey(string key)
+        {
+            lock (gate)
+            {
+                return Store().ContainsKey(key);
+            }
+        }
+
+        public static void DeleteKey(string key)
+        {
+            lock (gate)
+            {
+                if (Store().Remove(key))
+                {
+                    Write();
+                }
+            }
+        }
+
+        public static void DeleteAll()
+        {
+            lock (gate)
+            {
+                Store().Clear();
+                Write();
+            }
+        }
+
+        public static void Save()
+        {
+            lock (gate)
+            {
+                Store();
+                Write();
+            }
+        }
+
+        // Stand-in only: forgets the memory, so the next use loads the file again (an app restart).
+        public static void Reload()
+        {
+            lock (gate)
+            {
+                store = null;
+            }
+        }
+
+        private static string Get(string key, string type)
+        {
+            lock (gate)
+            {
+                string[] e;
+                return Store().TryGetValue(key, out e) && e[0] == type ? e[1] : null;
+            }
+        }
+
+        private static void Set(string key, string type, string value)
+        {
+            lock (gate)
+            {
+                Store()[key] = new[] { type, value };
+                Write();
+            }
+        }
+
+        private static Dictionary<string, string[]> Store()
+        {
+            if (store == null)
+            {
+                store = new Dictionary<string, string[]>();
+                string path = FilePath();
+                if (path != null && File.Exists(path))
+                {
+                    string json = File.ReadAllText(path);
+                    if (json.Trim().Length > 0)
+                    {
+                        store = JsonSerializer.Deserialize<Dictionary<string, string[]>>(json);
+                    }
+                }
+            }
+            return store;
+        }
+
+        private static void Write()
+        {
+            string path = FilePath();
+            if (path != null)
+            {
+                File.WriteAllText(path, JsonSerializer.Serialize(store, new JsonSerializerOptions { WriteIndented = true }));
+            }
+        }
+
+        private static string FilePath()
+        {
+            string path = Environment.GetEnvironmentVariable(FileVariable);
+            return string.IsNullOrEmpty(path) ? null : path;
+        }
+    }
+}
