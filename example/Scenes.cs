@@ -1,33 +1,40 @@
 // Scenes: builds the game's scenes in code from the project's classes, as Unity's scene files would.
 //
-// Physics (world units and seconds; see the constants below):
-//   gravity 9.81 x gravityScale 3.6 = 35.3 down, player mass 1, player box 0.8 x 0.8.
-//   Platforms: trigger box 2 x 0.5 (x the pooled root's scale 0.9..1 at first), spaced 4.75 at first,
-//   top 5.4..7.4 below 0; the ground's top is at -9.5; the camera (size 7, 3.9 units each side) rides
-//   on the player, its left-edge trigger recycles the platforms it passes.
-//   Menu: the player falls from (0, -2) onto the first platform and idles: bounce (0,16), 3.6 high,
-//   0.9 s a bounce.
-//   Run: a bounce (8,16) is 0.9 s long, 3.6 high and 7.2 wide, so without a tap it clears the next
-//   platform and falls to the ground (death). A tap sets the fall to 20/s: tap about 0.42 s after a
-//   bounce (0.35..0.5 s lands) and the player drops onto the next platform about 0.17 s later.
-//   The first tap of a run (any time while idling) drops the player back onto the first platform.
-//   The player always moves 8/s to the right, so in a steady run tap every 0.59 s (4.75 / 8).
-//   Spring: a long jump (15,20) in slow motion; tap about 0.6 s (scaled) after it to land.
-//   Tutorial: the bounce off the first platform hits the next platform's marker (1.3 up, 3.2 left of
-//   its centre), which freezes the player; a tap then drops it onto that platform.
+// Physics (world units and seconds; the constants below):
+//   Gravity 9.81 x gravityScale 3.6 = 35.3 down; player mass 1.0105 (so a hop takes exactly 0.6 s),
+//   box 0.8 x 0.8, starting at (0, -2). Platforms: trigger 2 x 0.5 times the pooled root's scale
+//   (0.9..1 while the best is under 25), 4.75 apart, tops at about -5.4..-7.4; a rock is a pillar
+//   (Boundary) from 1 below the platform's centre down, 0.3 wider than the platform on each side; the
+//   ground's top is at -9.5. The camera (size 7, 3.9 each side) rides on the player; the trigger at
+//   its left edge recycles each platform it passes.
+//   Menu: the player idles on the first platform (x 0): bounce (0,16)/m = 15.8 up, 3.5 high, 0.9 s.
+//   Run: a bounce (8,16)/m = (7.92, 15.8) lasts 0.9 s, 3.5 high and 7.1 long, so without a tap it
+//   clears the next platform and falls to the ground (death). A tap sets the fall to 19.8/s and the
+//   player lands 0.15..0.2 s later: tap 0.3..0.6 s after a bounce (best 0.45) to land on the next
+//   platform; +1 more within 0.35 of its centre. The first tap of a run (any time while idling, best
+//   near the top of a bounce) drops the player back onto the first platform.
+//   The player always moves 7.92/s right, so with "tap" then "wait 0.583" (36 frames a hop) it keeps
+//   landing until the score passes 25 (then bounces get longer and platforms wider apart).
+//   Spring: +2, slow motion (time 0.6) until the next landing and a long bounce (15,20)/m, 5.5 high
+//   and 16.6 long: tap 0.27..0.47 s (real) after it to land on the next platform, 0.67..0.95 s on the
+//   second, 1.13..1.6 s on the third (enlarged 1.5 times).
+//   Tutorial: the first Play bounces the player off the first platform into the next platform's
+//   marker (3.4 left of its centre, 0.6..4.6 up), which freezes it; a tap adds (7.5,-15) to its kept
+//   velocity and it drops onto that platform, bounces and freezes at the following marker.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using com.ralvetro.services.PushNotificationService;
 using GameToChillFor;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
 
 public static class Scenes
 {
-    public const float GravityScale = 3.6f, PlayerMass = 1f, PlayerSize = 0.8f;
+    public const float GravityScale = 3.6f, PlayerMass = 1.0105f, PlayerSize = 0.8f;
     public const float PlatformWidth = 2f, PlatformHeight = 0.5f, PlatformParentY = -3.3f;
     public const float CameraSize = 7f, CameraAspect = 0.5625f, GroundTop = -9.5f;
 
@@ -38,6 +45,7 @@ public static class Scenes
     // The current scene's roots and the panels State() names when they show.
     public static readonly List<GameObject> Roots = new List<GameObject>();
     public static readonly List<GameObject> Panels = new List<GameObject>();
+    static readonly List<GameObject> sliding = new List<GameObject>();
 
     public static void Register()
     {
@@ -88,7 +96,7 @@ public static class Scenes
         player.springNormal = Spr("SpringNormal", playerGo, 0, -0.6f).gameObject;
         player.springLong = Spr("SpringLong", playerGo, 0, -0.6f).gameObject;
         player.point = Obj("Point", playerGo, 0, -PlayerSize / 2).transform;
-        var camGo = Obj("Main Camera", playerGo, 0, 1f);
+        var camGo = Obj("Main Camera", playerGo);
         camGo.transform.localPosition = new Vector3(0, 1f, -10f);
         var cam = camGo.AddComponent<Camera>();
         cam.orthographicSize = CameraSize;
@@ -129,8 +137,12 @@ public static class Scenes
         resize.scaleIPhone4 = resize.scaleIPhone5 = resize.scaleIPad = Vector3.one;
         resize.ancorIPhone4 = resize.ancorIPad = new Vector3(0, 880, 0);
         resize.ancorIPhone5 = new Vector3(0, 900, 0);
-        var candy = Img("CandyCounter", header);
-        var score = Img("ScoreCounter", header);
+        var candy = Panel("CandyCounter", header);
+        var score = Panel("ScoreCounter", header);
+        candy.transform.localPosition = new Vector3(-500, -80, 0);
+        score.transform.localPosition = new Vector3(500, -80, 0);
+        sliding.Add(candy.gameObject);
+        sliding.Add(score.gameObject);
         var scores = Obj("ScoreManager", ui).AddComponent<ScoreManager>();
         Set(scores, "UIGamePlayStar", Txt("StarText", candy.gameObject));
         Set(scores, "UIGamePlayScore", Txt("ScoreText", score.gameObject));
@@ -141,6 +153,7 @@ public static class Scenes
         var anim = play.gameObject.AddComponent<ButtonAnimation2>();
         anim.rect1 = Rect(Img("Image", play.gameObject).gameObject);
         anim.rect2 = Rect(Img("Lock", play.gameObject).gameObject);
+        play.transition = Selectable.Transition.None;
         play.onClick.AddListener(buttons.Play);
         Btn("Shop", menu).onClick.AddListener(buttons.Purchase);
         Btn("Leaderboard", menu).onClick.AddListener(buttons.Leaderboard);
@@ -169,14 +182,15 @@ public static class Scenes
         um.tutorialBar = Panel("TutorialBar", ui).gameObject;
 
         var best = Obj("BestScoreManager", ui).AddComponent<BestScoreManager>();
-        best.bestScoreParent = Obj("BestScoreParent", scorePanel.gameObject);
-        best.bestScoreBadgeImage = Panel("BestBadge", best.bestScoreParent);
+        // The script only ever hides bestScoreParent, so the badge, text and particles sit beside it.
+        best.bestScoreParent = Obj("BestScoreParent", scorePanel);
+        best.bestScoreBadgeImage = Panel("BestBadge", scorePanel);
         best.bestScoreBadgeGO = best.bestScoreBadgeImage.gameObject;
         best.bestScoreBadgeRect = Rect(best.bestScoreBadgeGO);
-        best.bestScoreText = Txt("best_score", best.bestScoreParent).gameObject;
+        best.bestScoreText = Txt("best_score", scorePanel).gameObject;
         best.bestScoreText.AddComponent<UILocalization>();
-        best.bestScoreParticlesHighEnd = new[] { Particles("BestParticlesHigh", best.bestScoreParent) };
-        best.bestScoreParticlesLowEnd = new[] { Particles("BestParticlesLow", best.bestScoreParent) };
+        best.bestScoreParticlesHighEnd = new[] { Particles("BestParticlesHigh", scorePanel) };
+        best.bestScoreParticlesLowEnd = new[] { Particles("BestParticlesLow", scorePanel) };
 
         var adServer = Obj("AdServer", game).AddComponent<AdServer>();
         adServer.revivalButton = revive.gameObject;
@@ -224,6 +238,8 @@ public static class Scenes
         Btn("Language", h).onClick.AddListener(buttons.Language);
         Btn("MoreGames", h).onClick.AddListener(buttons.Moregames);
         Btn("Close", h).onClick.AddListener(mm.ClosePopup);
+        black.gameObject.SetActive(false);
+        h.SetActive(false);
 
         // The push gift pop-up.
         var gift = Obj("Gift", ui).AddComponent<PushNotification>();
@@ -238,6 +254,8 @@ public static class Scenes
         Set(gift, "UITitle", Txt("GiftTitle", giftPopup.gameObject));
         Set(gift, "UIMessage", Txt("GiftText", giftPopup.gameObject));
         Btn("GiftOk", giftPopup.gameObject, "OK").onClick.AddListener(gift.HideNotification);
+        giftBack.gameObject.SetActive(false);
+        giftPopup.gameObject.SetActive(false);
 
         MakePopup(ui);
         Activate(dd, playerGo, world, game, ui);
@@ -310,7 +328,7 @@ public static class Scenes
         {
             Button b = Btn("Popup" + i, pop);
             n.buttons[i] = b.gameObject;
-            n.buttonTexts[i] = b.GetComponentInChildren();
+            n.buttonTexts[i] = b.transform.GetChild(0).GetComponent<Text>();
             if (i == 1)
             {
                 b.onClick.AddListener(n.ClosePopUp);
@@ -335,6 +353,7 @@ public static class Scenes
     {
         Roots.Clear();
         Panels.Clear();
+        sliding.Clear();
         if (prefabs != null)
         {
             return;
@@ -368,8 +387,8 @@ public static class Scenes
         };
         p.spriteHolder = sprites.transform;
         p.landPoint = Spr("LandPoint", body, 0, PlatformHeight / 2).gameObject;
-        p.tutorial = Obj("TutorialMarker", body, -3.2f, 1.3f);
-        Box(p.tutorial, 0.3f, 1.2f, true);
+        p.tutorial = Obj("TutorialMarker", body, -3.4f, 2.6f);
+        Box(p.tutorial, 0.3f, 4f, true);
         p.tutorial.AddComponent<Tutorial>();
         p.plusOne = Spr("PlusOne", body, 0, 1.2f).gameObject;
         p.plusTwo = Spr("PlusTwo", body, 0, 1.6f).gameObject;
@@ -391,7 +410,7 @@ public static class Scenes
     static GameObject Rock(string name, GameObject body)
     {
         var rock = Spr(name, body).gameObject;
-        Box(rock, 1.2f, 8f, false).offset = new Vector2(0, -5f);
+        Box(rock, 2.6f, 8f, false).offset = new Vector2(0, -5f);
         rock.AddComponent<Boundary>().landPoint = Spr("LandPoint", rock).gameObject;
         return rock;
     }
@@ -436,23 +455,23 @@ public static class Scenes
         }
     }
 
-    static GameObject Obj(string name, GameObject parent, float x = 0, float y = 0, int layer = 0)
+    static GameObject Obj(string name, Object parent, float x = 0, float y = 0, int layer = 0)
     {
         var go = new GameObject(name);
         go.layer = layer;
-        go.transform.SetParent(parent.transform, false);
+        go.transform.SetParent((parent as GameObject ?? ((Component)parent).gameObject).transform, false);
         go.transform.localPosition = new Vector3(x, y, 0);
         return go;
     }
 
-    static Text Txt(string name, GameObject parent, string text = "")
+    static Text Txt(string name, Object parent, string text = "")
     {
         var t = Obj(name, parent).AddComponent<Text>();
         t.text = text;
         return t;
     }
 
-    static Image Img(string name, GameObject parent)
+    static Image Img(string name, Object parent)
     {
         var i = Obj(name, parent).AddComponent<Image>();
         i.sprite = blank;
@@ -460,7 +479,7 @@ public static class Scenes
     }
 
     // An image State() names when it shows.
-    static Image Panel(string name, GameObject parent)
+    static Image Panel(string name, Object parent)
     {
         var i = Img(name, parent);
         Panels.Add(i.gameObject);
@@ -468,7 +487,7 @@ public static class Scenes
     }
 
     // A button with an image and a label (the name unless given).
-    static Button Btn(string name, GameObject parent, string label = null)
+    static Button Btn(string name, Object parent, string label = null)
     {
         var b = Img(name, parent).gameObject.AddComponent<Button>();
         var t = Txt(label ?? "Text", b.gameObject, label ?? name);
@@ -479,19 +498,14 @@ public static class Scenes
         return b;
     }
 
-    static Text GetComponentInChildren(this Button b)
-    {
-        return b.transform.GetChild(b.transform.childCount - 1).GetComponent<Text>();
-    }
-
-    static SpriteRenderer Spr(string name, GameObject parent, float x = 0, float y = 0)
+    static SpriteRenderer Spr(string name, Object parent, float x = 0, float y = 0)
     {
         var r = Obj(name, parent, x, y).AddComponent<SpriteRenderer>();
         r.sprite = blank;
         return r;
     }
 
-    static ParticleSystem Particles(string name, GameObject parent)
+    static ParticleSystem Particles(string name, Object parent)
     {
         return Obj(name, parent).AddComponent<ParticleSystem>();
     }
@@ -521,7 +535,8 @@ public static class Scenes
             .SetValue(target, value);
     }
 
-    // Names of the scene's shown panels and buttons: active, not scaled to nothing.
+    // Names of the scene's shown panels and buttons: active, not scaled to nothing (counters: not slid
+    // off to x +-500).
     public static List<string> Shown()
     {
         var names = new List<string>();
@@ -537,7 +552,8 @@ public static class Scenes
 
     static void Walk(Transform t, List<string> names)
     {
-        if (!t.gameObject.activeInHierarchy || Mathf.Abs(t.lossyScale.x) < 0.01f)
+        if (!t.gameObject.activeInHierarchy || Mathf.Abs(t.lossyScale.x) < 0.01f
+            || (sliding.Contains(t.gameObject) && Mathf.Abs(t.localPosition.x) >= 500))
         {
             return;
         }
