@@ -1,0 +1,40 @@
+// The parts that the first commit left unjoined: the sign-in buttons and the shop's sliding holder.
+using UnityEngine;
+using Xunit;
+
+public class JoinTests : GameTest
+{
+    [Fact]
+    public void SignInAndSignOutButtonsGoThroughSocialService()
+    {
+        Load("GamePlay");
+        Assert.True(Social.localUser.authenticated);
+
+        Run("press Buttons.SignOut");
+        Assert.False(Social.localUser.authenticated);
+
+        Stats.UpdateStats(42, 0, 10f);
+        Run("press Buttons.SignIn");
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal(42, Social.BestScore(SocialService.LeaderboardID));
+    }
+
+    [Fact]
+    public void SelectingACardSlidesTheHolderWithAnEaseOut()
+    {
+        Load("GamePlay");
+        IStore.Give("char3", 1);
+        Load("Purchase");
+        RectTransform holder = GameObject.Find("Characters").GetComponent<RectTransform>();
+        Assert.Equal(1100f, holder.anchoredPosition.x, 0.01f);
+
+        Run("wait 0.1", "click char3", "wait 0.1");
+        float start = holder.anchoredPosition.x;
+        Run("wait 0.1");
+
+        // Half the time in, an ease-out is well past half of the way to 500; a linear slide is not.
+        Assert.True(start - holder.anchoredPosition.x > 0.7f * (start - 500f));
+        Run("wait 0.2");
+        Assert.Equal(500f, holder.anchoredPosition.x, 0.01f);
+    }
+}
