@@ -52,11 +52,18 @@ namespace Soomla.Store
             StoreEvents.OnRestoreTransactionsFinished?.Invoke(true);
         }
 
-        // Stand-in only (tests): forgets the catalogue and marketPays (balances stay in PlayerPrefs).
+        // Stand-in only (tests): forgets the catalogue, marketPays and the event handlers (balances
+        // stay in PlayerPrefs).
         public static void Reset()
         {
             catalogue = null;
             marketPays = false;
+            StoreEvents.OnCurrencyBalanceChanged = null;
+            StoreEvents.OnGoodBalanceChanged = null;
+            StoreEvents.OnItemPurchased = null;
+            StoreEvents.OnMarketPurchase = null;
+            StoreEvents.OnRestoreTransactionsStarted = null;
+            StoreEvents.OnRestoreTransactionsFinished = null;
         }
 
         internal static VirtualItem Find(string itemId)

@@ -1,0 +1,227 @@
+// Service rules: analytics score buckets and once-per-install events, push gifts and expertise tags,
+// Facebook scores and failures, Play Games sign-in and leaderboard, and the more menu's timing.
+using System.Collections.Generic;
+using System.Reflection;
+using com.ralvetro.services.Analytics;
+using com.ralvetro.services.PushNotificationService;
+using FBIntegration;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class ServiceRulesTests : GameTest
+{
+    readonly List<FB_EVENTS> events = new List<FB_EVENTS>();
+
+    public ServiceRulesTests()
+    {
+        FBActionHandler.OnFBEvent += e => events.Add(e);
+    }
+
+    int Count(string line)
+    {
+        return (Printed.Length - Printed.Replace(line, "").Length) / line.Length;
+    }
+
+    [Fact]
+    public void ScoreRangesRoundUpToTheNextTenAndScoresFrom2000AreLumped()
+    {
+        foreach (int score in new[] { 37, 40, 0, 1999, 2000, 5000 })
+        {
+            AnalyticsService.ReportScore(score);
+        }
+
+        string[] lines = Printed.Trim().Replace("\r", "").Split('\n');
+        Assert.Equal(new[]
+        {
+            "analytics: Score_Ranges range=score_40", "analytics: Score_Ranges range=score_50",
+            "analytics: Score_Ranges range=score_10", "analytics: Score_Ranges range=score_2000",
+            "analytics: Score_Above_Threshold", "analytics: Score_Above_Threshold"
+        }, lines);
+    }
+
+    [Fact]
+    public void FacebookLogInAndAdRemovalAreReportedOncePerInstall()
+    {
+        Load("GamePlay");
+        SoomlaStore.marketPays = true;
+        Run("press FBManager.LogInFB", "press FBManager.LogInFB", "press Buttons.RemoveAd");
+        Load("GamePlay");
+        // Refunded, so the market sells it again.
+        StoreInventory.TakeItem(".removead", 1);
+        Run("press FBManager.LogInFB", "press Buttons.RemoveAd");
+
+        Assert.Equal(1, IStore.GetBalance(".removead"));
+        Assert.Equal(3, events.FindAll(e => e == FB_EVENTS.LOGIN_SUCCESS).Count);
+        Assert.Equal(1, Count("analytics: Facebook_Logged_In"));
+        Assert.Equal(1, Count("analytics: Ad_Remove_Purchased"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ASecondGiftWithoutATitleGetsTheDefaultTitleNotThePreviousOne()
+    {
+        Load("GamePlay");
+        Run("push 25 Hello");
+        Assert.Contains("gift=[Hello|A gift for you]", State);
+
+        Run("click GiftOk", "wait 0.5", "push 10", "wait 0.3");
+        Assert.Contains("vc=35", State);
+        Assert.Contains("gift=[CONGRATULATIONS !|A gift for you]", State);
+    }
+
+    [Fact]
+    public void GiftFromARunShowsHalfASecondAfterTheReloadAndIsGivenOnce()
+    {
+        PlayerPrefs.SetInt("keyFirstTimeTutorial", 1);
+        Load("GamePlay");
+        Run("click Play", "wait 0.3", "tap", "wait 0.3", "push 20 Bonus");
+        Assert.True(PushNotificationHandler.isPushNotificationPending);
+        Assert.DoesNotContain("gift=", State);
+        Assert.Contains("vc=0", State);
+
+        // The run ends on the ground; its game over reloads the scene in the same frame.
+        for (int i = 0; i < 300 && Stats.GetGamePlayed() == 0; i++)
+        {
+            Frames(1);
+        }
+        Run("wait 0.4");
+        Assert.DoesNotContain("gift=", State);
+        Run("wait 0.2");
+        Assert.Contains("gift=[Bonus|A gift for you]", State);
+        Assert.False(PushNotificationHandler.isPushNotificationPending);
+
+        Run("click GiftOk", "wait 0.5");
+        Load("GamePlay");
+        Run("wait 1");
+        Assert.DoesNotContain("gift=", State);
+        Assert.Contains("vc=20", State);
+    }
+
+    [Fact]
+    public void NewBestScoresTagThePlayerByTheScenesThresholds()
+    {
+        PlayerPrefs.SetInt("KeySkipFirstBest", 1);
+        Load("GamePlay");
+        int average = Threshold("averageScoreThreshold"), expert = Threshold("expertScoreThreshold");
+        var expected = new[] { "beginner", "average", "average", "expert" };
+        int[] scores = { average - 1, average, expert - 1, expert };
+        for (int i = 0; i < scores.Length; i++)
+        {
+            Stats.UpdateStats(scores[i], 0, 10f);
+            Load("GamePlay");
+            Assert.Equal(expected[i], OneSignal.tags["playerType"]);
+        }
+    }
+
+    static int Threshold(string name)
+    {
+        return (int)typeof(PushNotificationHandler).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(PushNotificationHandler.Instance);
+    }
+
+    [Fact]
+    public void Replace100SwapsTheFirstPlaceholderAndStopsAtTheEnd()
+    {
+        FBManager fb = FBManager.Instance;
+        Assert.Equal("ab250c", fb.Replace100("ab100c", 2, 3, "250"));
+        Assert.Equal("ab7", fb.Replace100("ab10", 2, 3, "7"));
+        Assert.Equal("2000 pts", fb.Replace100("100 pts", 0, 3, "2000"));
+    }
+
+    [Fact]
+    public void FacebookPostsOnlyAScoreHigherThanTheOneKept()
+    {
+        Load("GamePlay");
+        Run("press FBManager.LogInFB");
+        events.Clear();
+        foreach (int score in new[] { 5, 5, 3, 6 })
+        {
+            FBActionHandler.Instance.SendScore(score);
+        }
+        Run("press FBManager.QueryScores");
+
+        Assert.Equal(new[] { FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.SCORE_SEND_FAILED, FB_EVENTS.SCORE_SEND_FAILED,
+            FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.FRIEND_SCORE_SUCCESS, FB_EVENTS.FRIEND_LIST_SUCCESS }, events);
+        Assert.Equal("Player 6\n", FBActionHandler.Instance.UIScores.text);
+    }
+
+    [Fact]
+    public void ScoreSentWhileLoggedOutFiresItsFailureEvent()
+    {
+        Load("GamePlay");
+        // The game over's call posts nothing for a logged-out player; a direct post fails.
+        FBActionHandler.Instance.SendScore(50);
+        Assert.Empty(events);
+        Run("press FBManager.SendScore 50");
+        Assert.Equal(new[] { FB_EVENTS.SCORE_SEND_FAILED }, events);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RefusedSignInIsSavedAndTriedAgainAtTheNextStart()
+    {
+        Social.refuseSignIn = true;
+        Load("GamePlay");
+        Assert.False(Social.localUser.authenticated);
+        Assert.Equal(0, PlayerPrefs.GetInt(SocialService.PLAYER_SIGNED_IN, -1));
+
+        // The next start: the services' object is made anew with the saved prefs.
+        Social.refuseSignIn = false;
+        Object.Destroy(DontDestroy.instance.gameObject);
+        Load("GamePlay");
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal(1, PlayerPrefs.GetInt(SocialService.PLAYER_SIGNED_IN));
+    }
+
+    [Fact]
+    public void LeaderboardWhenSignedOutSignsInAndReportsTheBestBeforeItOpens()
+    {
+        // A saved sign-in is not tried again at start, so the player starts signed out.
+        PlayerPrefs.SetInt(SocialService.PLAYER_SIGNED_IN, 1);
+        Stats.UpdateStats(42, 0, 10f);
+        Load("GamePlay");
+        Assert.False(Social.localUser.authenticated);
+
+        Run("click Leaderboard");
+        Assert.True(Social.localUser.authenticated);
+        Assert.Contains("leaderboard: " + SocialService.LeaderboardID + "=42", Printed);
+        Assert.Equal(1, PlayerPrefs.GetInt(SocialService.PLAYER_SIGNED_IN));
+    }
+
+    [Fact]
+    public void MoreMenuDropsACloseWhileItOpens()
+    {
+        Load("GamePlay");
+        Run("click More", "click Close", "wait 1");
+        Assert.True(MoreMenu.isOpen);
+        Assert.Contains("MoreHolder", State);
+
+        Run("click Close", "wait 1");
+        Assert.False(MoreMenu.isOpen);
+        Assert.DoesNotContain("MoreHolder", State);
+    }
+
+    [Fact]
+    public void ShareFromTheOpenMenuAsksPermissionHalfASecondLaterAfterTheMenuClosed()
+    {
+        Load("GamePlay");
+        Run("click More", "wait 1", "click Share");
+        int closedAt = -1, askedAt = -1;
+        for (int i = 1; i <= 45 && askedAt < 0; i++)
+        {
+            Frames(1);
+            if (closedAt < 0 && !MoreMenu.isOpen)
+            {
+                closedAt = i;
+            }
+            if (Printed.Contains("permission: write storage granted"))
+            {
+                askedAt = i;
+            }
+        }
+        Assert.InRange(askedAt, 29, 31);
+        Assert.InRange(closedAt, 1, askedAt - 1);
+    }
+}
