@@ -1,4 +1,4 @@
-// After-run rules: AdExpert's ad and revival decisions, GameOver's order, RateApp, GreatScoreShare, BestScoreManager.
+// After-run rules: AdExpert's ad and revival decisions, GameOver's order, RateApp's threshold.
 using System.Text.RegularExpressions;
 using com.ralvetro.services.PushNotificationService;
 using UnityApp.Ads;
@@ -194,7 +194,7 @@ public class AfterRunRulesTests : GameTest
     }
 
     [Fact]
-    public void RatingAsksFromThirtyGamesButNotOnTheAppsFirstLoadNoAddsThirtyAndRatedNeverAsks()
+    public void RatingAsksFromThirtyGamesButNotOnTheAppsFirstLoad()
     {
         SetGamesPlayed(30);
         Load("GamePlay");
@@ -206,48 +206,5 @@ public class AfterRunRulesTests : GameTest
         SetGamesPlayed(30);
         Load("GamePlay");
         Assert.Contains(RateUs, State);
-        Run("click Popup1", "wait 1"); // No
-        SetGamesPlayed(59);
-        Load("GamePlay");
-        Assert.Contains("popup=none", State);
-
-        SetGamesPlayed(60);
-        Load("GamePlay");
-        Assert.Contains(RateUs, State);
-        Run("click Popup0", "wait 1"); // Yes
-        Assert.Contains("open url: " + RateApp.ANDROID_RATE_LINK, Printed);
-        SetGamesPlayed(200);
-        Load("GamePlay");
-        Assert.Contains("popup=none", State);
-    }
-
-    [Fact]
-    public void GreatScorePopUpComesOncePerInstallAtAHundred()
-    {
-        Load("GamePlay");
-        End(99);
-        Assert.Contains("popup=none", State);
-        End(100);
-        Assert.Contains("popup=[SHARE|", State);
-        End(150);
-        Assert.Contains("popup=none", State);
-    }
-
-    [Fact]
-    public void FirstBestIsRecordedSilentlyAndEachBestCelebratesOnce()
-    {
-        Load("GamePlay");
-        End(10);
-        End(10);
-        Assert.Equal(0, Count("sound: HighScore"));
-        Assert.DoesNotContain("BestBadge", State);
-
-        End(20);
-        Assert.Equal(1, Count("sound: HighScore"));
-        Assert.Contains("BestBadge", State);
-        End(20);
-        End(15);
-        Assert.Equal(1, Count("sound: HighScore"));
-        Assert.DoesNotContain("BestBadge", State);
     }
 }

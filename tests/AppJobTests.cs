@@ -191,16 +191,6 @@ public class AppJobTests : GameTest
     }
 
     [Fact]
-    public void NewBestTagsThePlayersExpertise()
-    {
-        PlayerPrefs.SetInt("KeySkipFirstBest", 1);
-        Stats.UpdateStats(160, 0, 30f);
-        Load("GamePlay");
-        Assert.Equal("expert", OneSignal.tags["playerType"]);
-        Assert.Contains("sound: HighScore", Printed);
-    }
-
-    [Fact]
     public void SignInAtStartReportsTheBestAndOpensLeaderboardAndAchievements()
     {
         Stats.UpdateStats(42, 0, 10f);

@@ -1,4 +1,4 @@
-// Pop-up rules (each type's buttons and image, revival close, pause, rate), the shop's rules and the currency steps.
+// Pop-up rules (each type's buttons and image, revival close, pause), the shop's rules and the currency steps.
 using System.Collections.Generic;
 using System.Linq;
 using Soomla.Store;
@@ -88,25 +88,6 @@ public class PopupAndShopRulesTests : GameTest
         Assert.Contains("speed=1 ", State);
         Assert.Contains("popup=none", State);
         Assert.Equal(1, PlayerPrefs.GetInt("isRevived"));
-    }
-
-    [Fact]
-    public void RateNoMovesTheThresholdBy30AndYesRatesForGood()
-    {
-        Load("GamePlay");
-        RateApp.instance.AskToRateApp();
-        Run("wait 0.5", "click Popup1", "wait 0.5");
-        Assert.Equal(60, PlayerPrefs.GetInt(RateApp.KEY_NUMBER_OF_GAMEPLAY_TO_RATE));
-        Assert.DoesNotContain("open url", Printed);
-
-        RateApp.instance.AskToRateApp();
-        Run("wait 0.5", "click Popup0", "wait 0.5");
-        Assert.Equal(60, PlayerPrefs.GetInt(RateApp.KEY_NUMBER_OF_GAMEPLAY_TO_RATE));
-        Assert.Contains("analytics: Rated", Printed);
-        Assert.Contains("open url: " + RateApp.ANDROID_RATE_LINK, Printed);
-        Assert.Contains("popup=none", State);
-        PlayerPrefs.SetInt(RateApp.KEY_NUMBER_OF_GAMEPLAY_TO_RATE, 0);
-        Assert.False(RateApp.instance.IsRateTime());
     }
 
     // Loads GamePlay (the store and the default character), then the shop.

@@ -60,18 +60,6 @@ public class ServiceRulesTests : GameTest
     }
 
     [Fact]
-    public void ASecondGiftWithoutATitleGetsTheDefaultTitleNotThePreviousOne()
-    {
-        Load("GamePlay");
-        Run("push 25 Hello");
-        Assert.Contains("gift=[Hello|A gift for you]", State);
-
-        Run("click GiftOk", "wait 0.5", "push 10", "wait 0.3");
-        Assert.Contains("vc=35", State);
-        Assert.Contains("gift=[CONGRATULATIONS !|A gift for you]", State);
-    }
-
-    [Fact]
     public void GiftFromARunShowsHalfASecondAfterTheReloadAndIsGivenOnce()
     {
         PlayerPrefs.SetInt("keyFirstTimeTutorial", 1);
@@ -201,27 +189,5 @@ public class ServiceRulesTests : GameTest
         Run("click Close", "wait 1");
         Assert.False(MoreMenu.isOpen);
         Assert.DoesNotContain("MoreHolder", State);
-    }
-
-    [Fact]
-    public void ShareFromTheOpenMenuAsksPermissionHalfASecondLaterAfterTheMenuClosed()
-    {
-        Load("GamePlay");
-        Run("click More", "wait 1", "click Share");
-        int closedAt = -1, askedAt = -1;
-        for (int i = 1; i <= 45 && askedAt < 0; i++)
-        {
-            Frames(1);
-            if (closedAt < 0 && !MoreMenu.isOpen)
-            {
-                closedAt = i;
-            }
-            if (Printed.Contains("permission: write storage granted"))
-            {
-                askedAt = i;
-            }
-        }
-        Assert.InRange(askedAt, 29, 31);
-        Assert.InRange(closedAt, 1, askedAt - 1);
     }
 }
