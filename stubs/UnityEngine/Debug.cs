@@ -10,11 +10,6 @@ namespace UnityEngine
             Console.Out.WriteLine(Text(message));
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.Out.WriteLine("warning: " + Text(message));
-        }
-
         public static void LogError(object message)
         {
             Console.Out.WriteLine("error: " + Text(message));

@@ -66,11 +66,6 @@ namespace UnityEngine
             Engine.StopCoroutines(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, null);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time, -1f);

@@ -31,11 +31,6 @@ namespace UnityEngine
             objectName = value;
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         // A destroyed object counts as null, like Unity's fake-null.
         static bool IsNull(Object o)
         {

@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public const string FileVariable = "UNITY_PLAYERPREFS";
 
-        // key -> [type ("int", "float" or "string"), value in invariant text]
+        // key -> [type ("int" or "string"), value in invariant text]
         private static Dictionary<string, string[]> store;
         private static readonly object gate = new object();
 
@@ -25,17 +25,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key, "float");
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -73,24 +62,6 @@ namespace UnityEngine
             {
                 Store().Clear();
                 Write();
-            }
-        }
-
-        public static void Save()
-        {
-            lock (gate)
-            {
-                Store();
-                Write();
-            }
-        }
-
-        // Stand-in only: forgets the memory, so the next use loads the file again (an app restart).
-        public static void Reload()
-        {
-            lock (gate)
-            {
-                store = null;
             }
         }
 

@@ -125,16 +125,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray())
