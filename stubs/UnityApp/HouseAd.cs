@@ -5,16 +5,12 @@ namespace UnityApp.HouseAd
 {
     public static class HouseAd
     {
-        // Stand-in only: whether and how often Initialize ran, and on which object.
+        // Stand-in only: whether Initialize ran.
         public static bool initialized;
-        public static int initCount;
-        public static GameObject host;
 
         public static void Initialize(GameObject hostObject, bool debug)
         {
             initialized = true;
-            initCount++;
-            host = hostObject;
         }
     }
 }

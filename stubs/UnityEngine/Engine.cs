@@ -48,8 +48,6 @@ namespace UnityEngine
             Time.frameCount++;
             tapNow = tapPending;
             tapPending = false;
-            Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             time += Time.deltaTime;
 
@@ -108,8 +106,6 @@ namespace UnityEngine
             time = 0;
             Time.timeScale = 1f;
             Time.deltaTime = 0f;
-            Time.unscaledDeltaTime = 0f;
-            Time.unscaledTime = 0f;
             Time.frameCount = 0;
             tapNow = tapPending = false;
             SceneManager.ResetState();
@@ -460,8 +456,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
 
         // Scaled time since start; stands still while timeScale is 0.
