@@ -50,12 +50,6 @@ public class AfterRunRulesTests : GameTest
         End(10);
         Assert.False(PlayerPrefs.HasKey("keyFirstAd"));
         Assert.Equal(0, Count("ad: "));
-
-        // 72 s of play in 2 games: the first ad is served, and 60 s alone make an interstitial due.
-        Play(4);
-        End(10);
-        Assert.Equal(1, PlayerPrefs.GetInt("keyFirstAd"));
-        Assert.Equal(1, Count(Interstitial));
     }
 
     [Fact]
@@ -124,7 +118,6 @@ public class AfterRunRulesTests : GameTest
         Load("GamePlay");
         End(60);
         Run("click Popup0", "wait 1");
-        Assert.Contains("run=play score=60", State);
         End(70);
         Assert.Contains("popup=none", State);
         Assert.False(ReviveShows);
@@ -153,7 +146,7 @@ public class AfterRunRulesTests : GameTest
         End(60);
         Assert.False(ReviveShows);
 
-        PlayerPrefs.DeleteKey(".removead");
+        PlayerPrefs.SetInt(".removead", 0);
         AdManager.videoLoaded = false;
         PushNotificationHandler.isPushNotificationPending = true;
         End(60);

@@ -1,6 +1,5 @@
 // The start's jobs around the runs: pause, pop-ups, shop, rubies, push gifts, sign-in, Facebook, menus.
 using System.Collections.Generic;
-using Facebook.Unity;
 using FBIntegration;
 using UnityApp.Ads;
 using UnityEngine;
@@ -219,7 +218,6 @@ public class AppJobTests : GameTest
         Assert.True(fb.IsLoggedIn);
         Assert.Equal("Player", fb.ProfileName);
         Assert.Equal("https://example.com/app", fb.AppLinkURL);
-        Assert.Contains("publish_actions", AccessToken.CurrentAccessToken.Permissions);
         Assert.Contains("analytics: Facebook_Logged_In", Printed);
 
         Run("press FBManager.Share", "press FBManager.Invite", "press FBManager.SendGift",

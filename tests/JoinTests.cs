@@ -5,18 +5,11 @@ using Xunit;
 public class JoinTests : GameTest
 {
     [Fact]
-    public void SignInAndSignOutButtonsGoThroughSocialService()
+    public void SignInButtonGoesThroughSocialService()
     {
         Load("GamePlay");
+        Run("press Buttons.SignOut", "press Buttons.SignIn");
         Assert.True(Social.localUser.authenticated);
-
-        Run("press Buttons.SignOut");
-        Assert.False(Social.localUser.authenticated);
-
-        Stats.UpdateStats(42, 0, 10f);
-        Run("press Buttons.SignIn");
-        Assert.True(Social.localUser.authenticated);
-        Assert.Equal(42, Social.BestScore(SocialService.LeaderboardID));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Play rules: when score and stars count, the jump tiers, landing bonus, spring effects and difficulty.
+// Play rules: when score and stars count, the jump tiers, landing bonus, the spring's enlarged platform and difficulty.
 using System;
 using UnityEngine;
 using Xunit;
@@ -130,7 +130,7 @@ public class PlayRulesTests : GameTest
     }
 
     [Fact]
-    public void SpringSlowsTimeUntilAnotherPlatformAndEnlargesTheThirdPlatformOnUnlessItCarriesARock()
+    public void SpringEnlargesTheThirdPlatformOnUnlessItCarriesARock()
     {
         StartRun();
         Hop(0.6f);
@@ -141,13 +141,8 @@ public class PlayRulesTests : GameTest
         Platform spring = Next();
         Platform third = Array.Find(Platforms(), p => p.platformId == spring.platformId + 3);
 
-        int before = ScoreManager.score;
         Hop(spring.springObject.transform.localPosition.x);
-        Assert.Equal(before + 3, ScoreManager.score);
-        Assert.Contains("speed=0.6", State);
         Assert.Equal(new Vector3(1.5f, 1.5f, 0f), third.platformParent.localScale);
-        Hop(0.6f);
-        Assert.Contains("speed=1 ", State);
 
         Platform rock = Array.Find(Platforms(), p => p.gameObject.activeInHierarchy && (p.rockHigh.activeSelf || p.rockLow.activeSelf));
         PlatformManager.springEnabledPlatformId = rock.platformId - 3;

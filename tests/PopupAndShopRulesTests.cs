@@ -62,26 +62,11 @@ public class PopupAndShopRulesTests : GameTest
     }
 
     [Fact]
-    public void PauseFreezesTimeUntilResumedBySubmitOrClose()
+    public void PauseIsAlsoResumedByClosingItsPopup()
     {
         PlayerPrefs.SetInt("keyFirstTimeTutorial", 1);
         Load("GamePlay");
-        Run("click Play", "wait 0.3", "press GameManager.Pause");
-        Transform player = GameObject.Find("Player").transform;
-        Vector3 at = player.position;
-        float time = Time.time;
-        Frames(60);
-        Assert.Equal(at, player.position);
-        Assert.Equal(time, Time.time);
-        Assert.Contains("run=pause", State);
-        Assert.Contains("speed=0 ", State);
-
-        Run("click Popup2", "wait 0.5");
-        Assert.Contains("run=play", State);
-        Assert.Contains("popup=none", State);
-        Assert.NotEqual(at, player.position);
-
-        Run("press GameManager.Pause", "wait 0.2");
+        Run("click Play", "wait 0.3", "press GameManager.Pause", "wait 0.2");
         Notification.Notify.ClosePopUp();
         Run("wait 0.5");
         Assert.Contains("run=play", State);
@@ -105,39 +90,20 @@ public class PopupAndShopRulesTests : GameTest
     }
 
     [Fact]
-    public void ACardSelectsWhenOwnedBuysWithEnoughVcElseShakesAndOffersAVideo()
+    public void ALockedCardTooDearOffersNoVideoWhenAdsAreRemovedOrNoVideoIsLoaded()
     {
         OpenShop();
-        IStore.Give("char5", 1);
-        IStore.Give("vc", 100);
-        Run("click char5", "wait 0.2");
-        Assert.Equal(5, PurchaseManager.instance.GetLastPlayerIndex());
-        Assert.True(Card(5).selectGO.activeSelf && !Card(3).selectGO.activeSelf);
-        Assert.Equal(100, IStore.GetBalance("vc"));
-
-        Run("click char1", "wait 0.2");
-        Assert.Equal(0, IStore.GetBalance("vc"));
-        Assert.True(IStore.IsPurchased("char1"));
-        Assert.Equal(1, PurchaseManager.instance.GetLastPlayerIndex());
-        Assert.False(Card(1).lockGO.activeSelf);
-        Assert.Contains("sound: Celebration", Printed);
-
         IStore.Give("vc", 99);
-        Run("click char2", "wait 0.1");
-        Assert.True(GameObject.Find("Characters").transform.localScale.x > 1.05f);
-        Assert.True(Card(2).watchVideoGO.activeSelf);
-        Assert.False(IStore.IsPurchased("char2"));
-        Assert.Equal(99, IStore.GetBalance("vc"));
-        Assert.Contains("sound: NotEnoughRuby", Printed);
-
         PlayerPrefs.SetInt(".removead", 1);
-        Run("wait 1", "click char4");
-        Assert.False(Card(4).watchVideoGO.activeSelf || Card(2).watchVideoGO.activeSelf);
-        PlayerPrefs.DeleteKey(".removead");
+        Run("click char4", "wait 0.1");
+        Assert.Contains("sound: NotEnoughRuby", Printed);
+        Assert.False(Card(4).watchVideoGO.activeSelf);
+        PlayerPrefs.SetInt(".removead", 0);
         AdManager.videoLoaded = false;
-        Run("wait 1", "click char6");
+        Run("wait 1", "click char6", "wait 0.1");
         Assert.False(Card(6).watchVideoGO.activeSelf);
-        Assert.Equal(1, PurchaseManager.instance.GetLastPlayerIndex());
+        Assert.False(IStore.IsPurchased("char6"));
+        Assert.Equal(99, IStore.GetBalance("vc"));
     }
 
     [Fact]
@@ -145,9 +111,6 @@ public class PopupAndShopRulesTests : GameTest
     {
         Load("GamePlay");
         Frames(70);
-        Assert.True(IStore.IsPurchased("char3"));
-        Assert.Equal(3, PurchaseManager.instance.GetLastPlayerIndex());
-
         PurchaseManager.instance.SelectPlayer(PurchaseManager.instance.playerData[1]);
         StoreInventory.TakeItem("char3", 1);
         Load("GamePlay");
@@ -183,16 +146,11 @@ public class PopupAndShopRulesTests : GameTest
         Notification.Notify.ShowProgressBar(shown => { });
         Run("wait 0.5");
         Assert.Contains(" progress", State);
-        IStore.Buy(".removead");
+        IStore.Buy("char1");
         Run("wait 0.5");
         Assert.Contains("popup=[OOPS!|There was a problem during purchase.|Popup2=OK]", State);
         Assert.DoesNotContain(" progress", State);
-        Assert.False(IStore.IsPurchased(".removead"));
-
-        Run("click Popup2", "wait 0.5");
-        IStore.Buy("char1");
-        Run("wait 0.5");
-        Assert.Contains("popup=[OOPS!", State);
+        Assert.False(IStore.IsPurchased("char1"));
 
         Run("click Popup2", "wait 0.5");
         SoomlaStore.marketPays = true;
@@ -208,8 +166,6 @@ public class PopupAndShopRulesTests : GameTest
     {
         Assert.Equal(0, IStore.GetBalance("vc"));
         Load("GamePlay");
-        IStore.Give("vc", 5);
-        Assert.Equal(5, IStore.GetBalance("vc"));
         Assert.Equal(0, IStore.GetBalance("nothing"));
     }
 

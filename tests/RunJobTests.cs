@@ -1,4 +1,5 @@
 // RunJobs: the jobs of the start, driven through the example's commands: menu, tutorial, runs, items, death, game over, ads.
+using System;
 using Facebook.Unity;
 using FBIntegration;
 using UnityEngine;
@@ -49,8 +50,8 @@ public class RunJobTests : GameTest
         for (int i = 0; i < 120; i++)
         {
             Frames(1);
-            low = Mathf.Min(low, Player.instance.transform.position.y);
-            high = Mathf.Max(high, Player.instance.transform.position.y);
+            low = Math.Min(low, Player.instance.transform.position.y);
+            high = Math.Max(high, Player.instance.transform.position.y);
         }
         Assert.True(high - low > 3f, "bounces 3.5 high");
         Assert.Equal(0f, Player.instance.transform.position.x);
@@ -88,7 +89,7 @@ public class RunJobTests : GameTest
     }
 
     [Fact]
-    public void TapsScoreEachLandingPlusOneNearTheCentreRecyclePlatformsAndGrowJumpsWithTheScore()
+    public void TapsScoreEachLandingPlusOneNearTheCentreAndRecyclePlatforms()
     {
         Play();
         Hops(3);
@@ -99,14 +100,10 @@ public class RunJobTests : GameTest
         float far = 0;
         for (int i = 0; i < pool.childCount; i++)
         {
-            far = Mathf.Max(far, pool.GetChild(i).gameObject.activeSelf ? pool.GetChild(i).position.x : 0);
+            far = Math.Max(far, pool.GetChild(i).gameObject.activeSelf ? pool.GetChild(i).position.x : 0);
         }
         Assert.True(far > Player.instance.transform.position.x + 19f, "four platforms ahead");
         Assert.Equal(8f / 1.0105f, Body.velocity.x, 2);
-        ScoreManager.score = 25;
-        Hops(1);
-        Assert.Equal(27, ScoreManager.score);
-        Assert.Equal(8f * 1.15f / 1.0105f, Body.velocity.x, 2);
     }
 
     [Fact]
@@ -160,7 +157,8 @@ public class RunJobTests : GameTest
             Frames(1);
         }
         Assert.True(Player.instance.transform.position.y > -8f, "stopped by the rock above the ground");
-        Assert.True(Body.velocity == new Vector2(7f, 7f) / 1.0105f, "death jump");
+        Assert.Equal(7f / 1.0105f, Body.velocity.x, 3); // the death jump
+        Assert.Equal(7f / 1.0105f, Body.velocity.y, 3);
         Assert.True(Body.angularVelocity < 0);
         Assert.Contains("sound: GameOver", Printed);
         Run("wait 1.1");

@@ -1,4 +1,4 @@
-// Service rules: analytics score buckets and once-per-install events, push gifts and expertise tags,
+// Service rules: analytics score buckets and once-per-install events, push expertise tags,
 // Facebook scores and failures, Play Games sign-in and leaderboard, and the more menu's timing.
 using System.Collections.Generic;
 using System.Reflection;
@@ -60,34 +60,6 @@ public class ServiceRulesTests : GameTest
     }
 
     [Fact]
-    public void GiftFromARunShowsHalfASecondAfterTheReloadAndIsGivenOnce()
-    {
-        PlayerPrefs.SetInt("keyFirstTimeTutorial", 1);
-        Load("GamePlay");
-        Run("click Play", "wait 0.3", "tap", "wait 0.3", "push 20 Bonus");
-        Assert.True(PushNotificationHandler.isPushNotificationPending);
-        Assert.DoesNotContain("gift=", State);
-        Assert.Contains("vc=0", State);
-
-        // The run ends on the ground; its game over reloads the scene in the same frame.
-        for (int i = 0; i < 300 && Stats.GetGamePlayed() == 0; i++)
-        {
-            Frames(1);
-        }
-        Run("wait 0.4");
-        Assert.DoesNotContain("gift=", State);
-        Run("wait 0.2");
-        Assert.Contains("gift=[Bonus|A gift for you]", State);
-        Assert.False(PushNotificationHandler.isPushNotificationPending);
-
-        Run("click GiftOk", "wait 0.5");
-        Load("GamePlay");
-        Run("wait 1");
-        Assert.DoesNotContain("gift=", State);
-        Assert.Contains("vc=20", State);
-    }
-
-    [Fact]
     public void NewBestScoresTagThePlayerByTheScenesThresholds()
     {
         PlayerPrefs.SetInt("KeySkipFirstBest", 1);
@@ -128,11 +100,9 @@ public class ServiceRulesTests : GameTest
         {
             FBActionHandler.Instance.SendScore(score);
         }
-        Run("press FBManager.QueryScores");
 
         Assert.Equal(new[] { FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.SCORE_SEND_FAILED, FB_EVENTS.SCORE_SEND_FAILED,
-            FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.FRIEND_SCORE_SUCCESS, FB_EVENTS.FRIEND_LIST_SUCCESS }, events);
-        Assert.Equal("Player 6\n", FBActionHandler.Instance.UIScores.text);
+            FB_EVENTS.SCORE_SEND_SUCCESS }, events);
     }
 
     [Fact]

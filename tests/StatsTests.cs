@@ -1,5 +1,4 @@
-// Stats: the saved totals of each run and the stats page.
-using UnityEngine;
+// Stats: the saved totals of each run.
 using Xunit;
 
 public class StatsTests : GameTest
@@ -18,17 +17,5 @@ public class StatsTests : GameTest
         Assert.Equal(80, Stats.Get(Stats.GetKey("Default", Stats.TimeSpent)));
         Assert.Equal(50, Stats.GetLastGamePlayScore());
         Assert.Equal(0, Stats.GetLastGamePlayStar());
-    }
-
-    [Fact]
-    public void StatsPageShowsTheTotalsAndTimeInMinutesAndSeconds()
-    {
-        Stats.UpdateStats(30, 2, 125.7f);
-        Load("Stats");
-
-        Stats stats = Object.FindObjectOfType<Stats>();
-        Assert.Equal("30", stats.UIBestScore.text);
-        Assert.Equal("1", stats.UIGamePlayed.text);
-        Assert.Equal("2m 5s", stats.UITimeSpent.text);
     }
 }

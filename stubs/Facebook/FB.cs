@@ -71,7 +71,7 @@ namespace Facebook.Unity
                     granted.Add(p);
                 }
             }
-            AccessToken.CurrentAccessToken = new AccessToken { UserId = UserId, Permissions = granted };
+            AccessToken.CurrentAccessToken = new AccessToken { Permissions = granted };
 
             Dictionary<string, object> reply = new Dictionary<string, object>
             {

@@ -69,8 +69,6 @@ namespace Facebook.Unity
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
 
-        public string UserId { get; internal set; }
-
         public IEnumerable<string> Permissions { get; internal set; }
     }
 }

@@ -11,12 +11,8 @@ namespace GooglePlayGames
 
         public static PlayGamesPlatform Instance { get { return instance; } }
 
-        // Stand-in only: true once Activate has run.
-        public static bool activated;
-
         public static PlayGamesPlatform Activate()
         {
-            activated = true;
             return instance;
         }
 

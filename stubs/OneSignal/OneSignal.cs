@@ -1,4 +1,4 @@
-// Stand-in for the OneSignal push SDK: the init builder keeps the handlers, tags are kept in memory,
+// Stand-in for the OneSignal push SDK: the init builder keeps the received handler, tags are kept in memory,
 // and a stand-in-only Deliver plays the push server.
 using System.Collections.Generic;
 
@@ -27,7 +27,6 @@ public class OneSignal
     public static Dictionary<string, string> tags = new Dictionary<string, string>();
 
     private static NotificationReceived receivedHandler;
-    private static NotificationOpened openedHandler;
 
     public static UnityBuilder StartInit(string appId, string googleProjectNumber = null)
     {
@@ -61,20 +60,16 @@ public class OneSignal
         receivedHandler?.Invoke(new OSNotification { payload = payload });
     }
 
-    // Stand-in only (tests): forgets the handlers and the tags.
+    // Stand-in only (tests): forgets the handler and the tags.
     public static void Reset()
     {
         receivedHandler = null;
-        openedHandler = null;
         tags.Clear();
     }
 
     public class UnityBuilder
     {
         public NotificationReceived notificationReceivedDelegate;
-        public NotificationOpened notificationOpenedDelegate;
-        public OSInFocusDisplayOption displayOption = OSInFocusDisplayOption.InAppAlert;
-        public Dictionary<string, bool> iOSSettings;
 
         public UnityBuilder HandleNotificationReceived(NotificationReceived inNotificationReceivedDelegate)
         {
@@ -84,27 +79,23 @@ public class OneSignal
 
         public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
         {
-            notificationOpenedDelegate = inNotificationOpenedDelegate;
             return this;
         }
 
         public UnityBuilder InFocusDisplaying(OSInFocusDisplayOption display)
         {
-            displayOption = display;
             return this;
         }
 
         public UnityBuilder Settings(Dictionary<string, bool> settings)
         {
-            iOSSettings = settings;
             return this;
         }
 
-        // The handlers take effect here.
+        // The received handler takes effect here.
         public void EndInit()
         {
             receivedHandler = notificationReceivedDelegate;
-            openedHandler = notificationOpenedDelegate;
         }
     }
 }

@@ -10,11 +10,8 @@ public class Permission
         get { return instance ?? (instance = new Permission()); }
     }
 
-    public bool WriteGranted { get; private set; }
-
     public void AskWritePermission()
     {
-        WriteGranted = true;
         Console.WriteLine("permission: write storage granted");
     }
 }

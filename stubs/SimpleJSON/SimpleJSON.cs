@@ -1,6 +1,5 @@
 // Stand-in for SimpleJSON (not on NuGet): JSON.Parse and a read-only JSONNode over System.Text.Json.
 using System.Globalization;
-using System.Linq;
 using System.Text.Json;
 
 namespace SimpleJSON
@@ -52,18 +51,6 @@ namespace SimpleJSON
                     return new JSONNode(element[aIndex], true);
                 }
                 return Missing;
-            }
-        }
-
-        public int Count
-        {
-            get
-            {
-                if (exists && element.ValueKind == JsonValueKind.Array)
-                {
-                    return element.GetArrayLength();
-                }
-                return exists && element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0;
             }
         }
 

@@ -13,12 +13,10 @@ namespace Soomla.Store
     {
         public string ItemId { get; private set; }
         public string Name { get; set; }
-        public string Description { get; set; }
 
         protected VirtualItem(string name, string description, string itemId)
         {
             Name = name;
-            Description = description;
             ItemId = itemId;
         }
     }
@@ -80,12 +78,10 @@ namespace Soomla.Store
     public class PurchaseWithMarket : PurchaseType
     {
         public string ProductId { get; private set; }
-        public double Price { get; private set; }
 
         public PurchaseWithMarket(string productId, double price)
         {
             ProductId = productId;
-            Price = price;
         }
     }
 

@@ -29,26 +29,19 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        public int width { get; }
-        public int height { get; }
-
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit };
         }
     }
 
@@ -56,8 +49,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool enabled { get; set; } = true;
 
         // Sprite size in units times |lossyScale|, centred on the position.
         public Bounds bounds
@@ -94,10 +85,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip()
-        {
-        }
-
         public AudioClip(string name)
         {
             this.name = name;
@@ -106,35 +93,13 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public bool mute { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-
-        // Prints what would be heard; nothing when muted, disabled, inactive or without a clip.
+        // Prints what would be heard; nothing when disabled, inactive or without a clip.
         public void PlayOneShot(AudioClip clip)
         {
-            if (clip is object && !mute && isActiveAndEnabled)
+            if (clip is object && isActiveAndEnabled)
             {
                 Console.Out.WriteLine("sound: " + clip.name);
             }
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            PlayOneShot(clip);
-        }
-
-        public void Play()
-        {
-            isPlaying = true;
-            PlayOneShot(clip);
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
     }
 }

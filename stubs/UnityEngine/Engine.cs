@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         static readonly List<Object> pendingDestroys = new List<Object>();
-        static readonly List<KeyValuePair<double, Object>> timedDestroys = new List<KeyValuePair<double, Object>>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -69,14 +68,6 @@ namespace UnityEngine
             }
             RunInvokes();
             RunCoroutines();
-            for (int i = timedDestroys.Count - 1; i >= 0; i--)
-            {
-                if (time + Eps >= timedDestroys[i].Key)
-                {
-                    RequestDestroy(timedDestroys[i].Value, 0f);
-                    timedDestroys.RemoveAt(i);
-                }
-            }
             FlushDestroys();
             SceneManager.RunPendingLoad();
             tapNow = false;
@@ -96,7 +87,6 @@ namespace UnityEngine
             objects.Clear();
             components.Clear();
             pendingDestroys.Clear();
-            timedDestroys.Clear();
             invokes.Clear();
             foreach (Coroutine c in coroutines)
             {
@@ -202,8 +192,14 @@ namespace UnityEngine
 
         internal static void StopAll(MonoBehaviour mb)
         {
-            StopCoroutines(mb, null);
-            CancelInvokes(mb, null);
+            foreach (Coroutine c in coroutines)
+            {
+                if (ReferenceEquals(c.owner, mb))
+                {
+                    c.done = true;
+                }
+            }
+            invokes.RemoveAll(e => ReferenceEquals(e.owner, mb));
         }
 
         // ---- Invoke ----
@@ -215,16 +211,6 @@ namespace UnityEngine
                 return;
             }
             invokes.Add(new InvokeEntry { owner = mb, method = method, due = time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour mb, string method)
-        {
-            invokes.RemoveAll(e => ReferenceEquals(e.owner, mb) && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Exists(e => ReferenceEquals(e.owner, mb) && (method == null || e.method == method));
         }
 
         static void RunInvokes()
@@ -277,17 +263,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines)
-            {
-                if (ReferenceEquals(c.owner, mb) && (routine == null || ReferenceEquals(c.routine, routine)))
-                {
-                    c.done = true;
-                }
-            }
-        }
-
         // Runs to the next yield and records what it waits for.
         static void Advance(Coroutine c)
         {
@@ -309,18 +284,9 @@ namespace UnityEngine
             object y = c.routine.Current;
             c.yieldedFrame = Time.frameCount;
             c.resumeAt = 0;
-            c.waitFor = null;
             if (y is WaitForSeconds w)
             {
                 c.resumeAt = time + w.seconds;
-            }
-            else if (y is Coroutine inner)
-            {
-                c.waitFor = inner;
-            }
-            else if (y is IEnumerator nested)
-            {
-                c.waitFor = StartCoroutine(c.owner, nested);
             }
         }
 
@@ -328,8 +294,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
-                if (c.done || c.yieldedFrame == Time.frameCount || (c.waitFor != null && !c.waitFor.done)
-                    || time + Eps < c.resumeAt)
+                if (c.done || c.yieldedFrame == Time.frameCount || time + Eps < c.resumeAt)
                 {
                     continue;
                 }
@@ -340,17 +305,9 @@ namespace UnityEngine
 
         // ---- Destroy ----
 
-        internal static void RequestDestroy(Object obj, float delay)
+        internal static void RequestDestroy(Object obj)
         {
-            if (obj is null || obj.destroyed)
-            {
-                return;
-            }
-            if (delay > 0f)
-            {
-                timedDestroys.Add(new KeyValuePair<double, Object>(time + delay, obj));
-            }
-            else if (!pendingDestroys.Contains(obj))
+            if (!(obj is null) && !obj.destroyed && !pendingDestroys.Contains(obj))
             {
                 pendingDestroys.Add(obj);
             }

@@ -13,11 +13,6 @@ namespace UnityEngine
         internal bool dontDestroy;
 
         public int layer;
-        public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -32,11 +27,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return rect; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -57,11 +47,6 @@ namespace UnityEngine
             }
             activeFlag = value;
             Engine.Propagate(this);
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public T GetComponent<T>()
@@ -164,12 +149,6 @@ namespace UnityEngine
             get { return go.rect; }
         }
 
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
         internal override string GetName()
         {
             return go is null ? base.GetName() : go.name;
@@ -187,24 +166,9 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string value)
-        {
-            return go.tag == value;
-        }
-
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
         }
 
         // Brings the component's lifecycle in line with its object's state (see MonoBehaviour).

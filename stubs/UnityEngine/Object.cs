@@ -52,11 +52,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             return ReferenceEquals(this, other);
@@ -81,12 +76,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            Engine.RequestDestroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.RequestDestroy(obj, t);
+            Engine.RequestDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -126,16 +116,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, false, default, default);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Clone(original, false, default, default);
@@ -154,14 +134,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject srcRoot = original as GameObject ?? (original as Component)?.go;
-            if (srcRoot is null)
-            {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.AfterClone();
-                copy.name = original.name + " (Clone)";
-                return copy;
-            }
+            GameObject srcRoot = original as GameObject ?? ((Component)original).go;
 
             var map = new Dictionary<Object, Object>();
             var sources = new List<Object>();
@@ -231,7 +204,8 @@ namespace UnityEngine
             }
         }
 
-        // Objects inside the clone map to their clones; arrays and List<T> are copied per clone.
+        // Objects inside the clone map to their clones; arrays and List<T> (the engine's component and
+        // child lists among them) are copied per clone.
         static object RemapValue(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o)

@@ -97,8 +97,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Tell(a, "OnCollisionEnter2D", new Collision2D(b, a));
-                    Tell(b, "OnCollisionEnter2D", new Collision2D(a, b));
+                    Tell(a, "OnCollisionEnter2D", new Collision2D(b));
+                    Tell(b, "OnCollisionEnter2D", new Collision2D(a));
                 }
             }
         }
@@ -211,31 +211,19 @@ namespace UnityEngine
         }
     }
 
-    // What a collision tells each side: the other's object, collider and body.
+    // What a collision tells each side: the other's object and collider.
     public class Collision2D
     {
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
 
-        internal Collision2D(Collider2D other, Collider2D self)
+        internal Collision2D(Collider2D other)
         {
             collider = other;
-            otherCollider = self;
         }
 
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider.attachedRigidbody; }
         }
     }
 }

@@ -45,17 +45,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteKey(string key)
-        {
-            lock (gate)
-            {
-                if (Store().Remove(key))
-                {
-                    Write();
-                }
-            }
-        }
-
         public static void DeleteAll()
         {
             lock (gate)

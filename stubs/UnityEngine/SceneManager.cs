@@ -109,8 +109,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public class UnityEvent
@@ -130,21 +128,6 @@ namespace UnityEngine.Events
             foreach (UnityAction call in calls.ToArray())
             {
                 call();
-            }
-        }
-    }
-}
-
-namespace UnityEngine
-{
-    public static class UnityEventExtensions
-    {
-        // Lets a plain System.Action be added too (method groups and lambdas take UnityAction).
-        public static void AddListener(this UnityEvent e, Action call)
-        {
-            if (call != null)
-            {
-                e.AddListener(new UnityAction(call));
             }
         }
     }

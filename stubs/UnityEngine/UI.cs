@@ -30,7 +30,6 @@ namespace UnityEngine.UI
         }
 
         public Transition transition { get; set; } = Transition.ColorTint;
-        public bool interactable { get; set; } = true;
     }
 
     public class Button : Selectable
