@@ -183,13 +183,14 @@ public static class Commands
         return true;
     }
 
-    // click Name: pointer down and up on the object, then its Button's onClick.
+    // click Name: pointer down and up on the object, then its Button's onClick; only a name that
+    // state lists under shows, as a player can reach only what shows.
     static void Click(string name)
     {
         GameObject go = GameObject.Find(name);
-        if (go == null)
+        if (go == null || !Scenes.Shown().Contains(name))
         {
-            throw new ArgumentException("no active object " + name);
+            throw new ArgumentException("no shown object " + name);
         }
         var data = new PointerEventData();
         foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>())
@@ -257,8 +258,24 @@ public static class Commands
                 .Append(",total:").Append(stats.UITotalScore.text).Append(",average:").Append(stats.UIAverageScore.text)
                 .Append(",time:").Append(stats.UITimeSpent.text).Append(']');
         }
-        s.Append(" shows=[").Append(string.Join(",", Scenes.Shown())).Append(']');
+        List<string> shown = Scenes.Shown();
+        FBActionHandler fb = FBActionHandler.Instance;
+        if (fb != null && shown.Contains("FbBar"))
+        {
+            AppendLines(s, "fbscores", fb.UIScores.text);
+            AppendLines(s, "fbfriends", fb.UIFriends.text);
+        }
+        s.Append(" shows=[").Append(string.Join(",", shown)).Append(']');
         return s.ToString();
+    }
+
+    // " name=[line;line]" for a list's text, nothing while it is empty.
+    static void AppendLines(StringBuilder s, string name, string lines)
+    {
+        if (lines.Length > 0)
+        {
+            s.Append(' ').Append(name).Append("=[").Append(lines.TrimEnd('\n').Replace('\n', ';')).Append(']');
+        }
     }
 
     // The open pop-up as [title|text|button=label,...], or none.

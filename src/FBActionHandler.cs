@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using com.ralvetro.services.Analytics;
 using FBIntegration;
@@ -6,13 +5,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The game's side of Facebook: settings FBManager reads, its events, and the fb bar's lists.
+/// The game's side of Facebook: settings FBManager reads, its logged events, and the fb bar's lists.
 /// </summary>
 public class FBActionHandler : MonoBehaviour
 {
     public static FBActionHandler Instance;
-
-    public static event Action<FB_EVENTS> OnFBEvent;
 
     public string appLinkId;
     public string fbShareImageLink;
@@ -33,10 +30,7 @@ public class FBActionHandler : MonoBehaviour
             AnalyticsService.Report("Facebook_Logged_In");
         }
 
-        if (OnFBEvent != null)
-        {
-            OnFBEvent.Invoke(e);
-        }
+        Debug.Log("FB event " + e);
     }
 
     /// <summary>

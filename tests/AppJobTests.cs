@@ -1,6 +1,6 @@
 // The start's jobs around the runs: pause, pop-ups, shop, rubies, push gifts, sign-in, Facebook, menus.
-using System.Collections.Generic;
-using FBIntegration;
+using System;
+using Facebook.Unity;
 using UnityApp.Ads;
 using UnityEngine;
 using UnityEngine.UI;
@@ -152,7 +152,7 @@ public class AppJobTests : GameTest
 
         Run("wait 1.1");
         Assert.InRange(IStore.GetBalance("vc"), 1, 24);
-        Assert.True(RubyForVideo.instance.particle.isPlaying);
+        Assert.Contains("particles: " + RubyForVideo.instance.particle.name, Printed);
         Assert.Contains("sound: Celebration", Printed);
         Run("wait 1");
         Assert.Equal(25, IStore.GetBalance("vc"));
@@ -208,11 +208,10 @@ public class AppJobTests : GameTest
     }
 
     [Fact]
-    public void FacebookLogsInAndItsCallsSucceed()
+    public void FacebookLogsInAndItsCallsSucceedAndShowFriendsScores()
     {
+        Environment.SetEnvironmentVariable(FB.FriendsVariable, "Ann=40,Bob=7");
         Load("GamePlay");
-        List<FB_EVENTS> events = new List<FB_EVENTS>();
-        FBActionHandler.OnFBEvent += events.Add;
         Run("click FbLogin");
         FBManager fb = FBManager.Instance;
         Assert.True(fb.IsLoggedIn);
@@ -225,10 +224,13 @@ public class AppJobTests : GameTest
             "press FBManager.QueryScores", "press FBManager.GetFriends");
         Assert.Contains("Success on share", Printed);
         Assert.Contains("Success on Invite", Printed);
-        Assert.Equal(new[] { FB_EVENTS.LOGIN_SUCCESS, FB_EVENTS.GIFT_SEND_SUCCESS, FB_EVENTS.CHALLENGE_SUCCESS,
-            FB_EVENTS.INVITE_SUCCESS, FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.FRIEND_SCORE_SUCCESS,
-            FB_EVENTS.FRIEND_LIST_SUCCESS }, events);
-        Assert.Equal("Player 12\n", FBActionHandler.Instance.UIScores.text);
+        Assert.Equal(new[] { "shared https://example.com/app Hello this is the title", "invite https://example.com/app",
+            "request 10 Rubies", "request I just managed a score of 0! Can you beat it?",
+            "request Download this amazing game!", "score 12" },
+            Lines("facebook: "));
+        Assert.Equal(new[] { "LOGIN_SUCCESS", "GIFT_SEND_SUCCESS", "CHALLENGE_SUCCESS", "INVITE_SUCCESS",
+            "SCORE_SEND_SUCCESS", "FRIEND_SCORE_SUCCESS", "FRIEND_LIST_SUCCESS" }, Lines("FB event "));
+        Assert.Contains(" fbscores=[Player 12;Ann 40;Bob 7] fbfriends=[Ann;Bob] ", State);
         Assert.DoesNotContain("error", Printed);
     }
 
@@ -236,13 +238,12 @@ public class AppJobTests : GameTest
     public void FacebookCallsFailWhileLoggedOut()
     {
         Load("GamePlay");
-        List<FB_EVENTS> events = new List<FB_EVENTS>();
-        FBActionHandler.OnFBEvent += events.Add;
         Run("press FBManager.SendGift", "press FBManager.RequestChallenge", "press FBManager.InviteNonAppUsers",
             "press FBManager.QueryScores");
         Assert.False(FBManager.Instance.IsLoggedIn);
-        Assert.Equal(new[] { FB_EVENTS.GIFT_SEND_FAILED, FB_EVENTS.CHALLENGE_FAILED, FB_EVENTS.INVITE_FAILED,
-            FB_EVENTS.FRIEND_SCORE_FAILED }, events);
+        Assert.Equal(new[] { "GIFT_SEND_FAILED", "CHALLENGE_FAILED", "INVITE_FAILED", "FRIEND_SCORE_FAILED" },
+            Lines("FB event "));
+        Assert.DoesNotContain("facebook:", Printed);
     }
 
     [Fact]

@@ -34,6 +34,7 @@ public abstract class GameTest
         OneSignal.Reset();
         SoomlaStore.Reset();
         AdManager.Reset();
+        Environment.SetEnvironmentVariable(FB.FriendsVariable, null);
         UnityEngine.Random.InitState(7);
         Console.SetOut(output);
         Scenes.Register();
@@ -92,5 +93,19 @@ public abstract class GameTest
     protected string Printed
     {
         get { return output.ToString(); }
+    }
+
+    // What follows the prefix on each printed line that starts with it, in order.
+    protected string[] Lines(string prefix)
+    {
+        List<string> found = new List<string>();
+        foreach (string line in Printed.Replace("\r", "").Split('\n'))
+        {
+            if (line.StartsWith(prefix))
+            {
+                found.Add(line.Substring(prefix.Length));
+            }
+        }
+        return found.ToArray();
     }
 }

@@ -1,7 +1,5 @@
 // RunJobs: the jobs of the start, driven through the example's commands: menu, tutorial, runs, items, death, game over, ads.
 using System;
-using Facebook.Unity;
-using FBIntegration;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -104,6 +102,9 @@ public class RunJobTests : GameTest
         }
         Assert.True(far > Player.instance.transform.position.x + 19f, "four platforms ahead");
         Assert.Equal(8f / 1.0105f, Body.velocity.x, 2);
+        Run("click Play");
+        Assert.Contains("error: click: no shown object Play", Printed);
+        Assert.Equal(5, ScoreManager.score);
     }
 
     [Fact]
@@ -178,9 +179,7 @@ public class RunJobTests : GameTest
         Assert.Contains("last=5 best=9 games=2", State);
         Assert.Contains("analytics: Score_Ranges range=score_10", Printed);
         Assert.Equal(5L, Social.BestScore(LeaderboardService.LEADERBOARD_ID));
-        string posted = null;
-        FB.API("/me/scores", HttpMethod.GET, r => posted = r.RawResult);
-        Assert.Contains("\"score\":5", posted);
+        Assert.Contains("facebook: score 5", Printed);
         Assert.Contains("shows=[Title,Menu,Play", State);
         Assert.Equal("SCORE 5", UIManager.instance.UIScore.text);
         Assert.Equal("BEST 9", UIManager.instance.UIBestScore.text);
@@ -208,15 +207,13 @@ public class RunJobTests : GameTest
     [Fact]
     public void FirstScoreOfAHundredOffersAShareThatPostsThroughFacebook()
     {
-        int shared = 0;
-        FBActionHandler.OnFBEvent += e => shared += e == FB_EVENTS.SHARE_SUCCESS ? 1 : 0;
         Play();
         Hops(1);
         ScoreManager.score = 100;
         Run("wait 3");
         Assert.Contains("popup=[SHARE|Wow! You are doing great!|Popup0=SHARE,Popup1=NO]", State);
         Run("click Popup0", "wait 1");
-        Assert.Equal(1, shared);
+        Assert.Equal(new[] { "shared https://example.com/app New score!" }, Lines("facebook: "));
         Assert.Contains("popup=none", State);
         Run("click Play", "wait 0.6");
         Hops(1);

@@ -1,10 +1,8 @@
 // Service rules: analytics score buckets and once-per-install events, push expertise tags,
 // Facebook scores and failures, Play Games sign-in and leaderboard, and the more menu's timing.
-using System.Collections.Generic;
 using System.Reflection;
 using com.ralvetro.services.Analytics;
 using com.ralvetro.services.PushNotificationService;
-using FBIntegration;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -12,13 +10,6 @@ using Object = UnityEngine.Object;
 
 public class ServiceRulesTests : GameTest
 {
-    readonly List<FB_EVENTS> events = new List<FB_EVENTS>();
-
-    public ServiceRulesTests()
-    {
-        FBActionHandler.OnFBEvent += e => events.Add(e);
-    }
-
     int Count(string line)
     {
         return (Printed.Length - Printed.Replace(line, "").Length) / line.Length;
@@ -53,7 +44,7 @@ public class ServiceRulesTests : GameTest
         Run("press FBManager.LogInFB", "press Buttons.RemoveAd");
 
         Assert.Equal(1, IStore.GetBalance(".removead"));
-        Assert.Equal(3, events.FindAll(e => e == FB_EVENTS.LOGIN_SUCCESS).Count);
+        Assert.Equal(new[] { "LOGIN_SUCCESS", "LOGIN_SUCCESS", "LOGIN_SUCCESS" }, Lines("FB event "));
         Assert.Equal(1, Count("analytics: Facebook_Logged_In"));
         Assert.Equal(1, Count("analytics: Ad_Remove_Purchased"));
         Assert.Empty(Engine.Exceptions);
@@ -65,14 +56,14 @@ public class ServiceRulesTests : GameTest
         PlayerPrefs.SetInt("KeySkipFirstBest", 1);
         Load("GamePlay");
         int average = Threshold("averageScoreThreshold"), expert = Threshold("expertScoreThreshold");
-        var expected = new[] { "beginner", "average", "average", "expert" };
-        int[] scores = { average - 1, average, expert - 1, expert };
-        for (int i = 0; i < scores.Length; i++)
+        foreach (int score in new[] { average - 1, average, expert - 1, expert })
         {
-            Stats.UpdateStats(scores[i], 0, 10f);
+            Stats.UpdateStats(score, 0, 10f);
             Load("GamePlay");
-            Assert.Equal(expected[i], OneSignal.tags["playerType"]);
         }
+        Assert.Equal(new[] { "playerType=beginner", "playerType=average", "playerType=average", "playerType=expert" },
+            Lines("push tag: "));
+        Assert.Equal(3, Lines("push tag deleted: playerType").Length);
     }
 
     static int Threshold(string name)
@@ -95,14 +86,13 @@ public class ServiceRulesTests : GameTest
     {
         Load("GamePlay");
         Run("press FBManager.LogInFB");
-        events.Clear();
         foreach (int score in new[] { 5, 5, 3, 6 })
         {
             FBActionHandler.Instance.SendScore(score);
         }
 
-        Assert.Equal(new[] { FB_EVENTS.SCORE_SEND_SUCCESS, FB_EVENTS.SCORE_SEND_FAILED, FB_EVENTS.SCORE_SEND_FAILED,
-            FB_EVENTS.SCORE_SEND_SUCCESS }, events);
+        Assert.Equal(new[] { "5", "6" }, Lines("facebook: score "));
+        Assert.Equal(new[] { "SUCCESS", "FAILED", "FAILED", "SUCCESS" }, Lines("FB event SCORE_SEND_"));
     }
 
     [Fact]
@@ -111,9 +101,9 @@ public class ServiceRulesTests : GameTest
         Load("GamePlay");
         // The game over's call posts nothing for a logged-out player; a direct post fails.
         FBActionHandler.Instance.SendScore(50);
-        Assert.Empty(events);
+        Assert.DoesNotContain("FB event", Printed);
         Run("press FBManager.SendScore 50");
-        Assert.Equal(new[] { FB_EVENTS.SCORE_SEND_FAILED }, events);
+        Assert.Equal(new[] { "SCORE_SEND_FAILED" }, Lines("FB event "));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): sign-in and social calls answered in memory.
+// Stand-in for the Facebook SDK (Facebook.Unity): sign-in and social calls answered in memory; what
+// it posts or sends prints a "facebook: ..." line, and the friends come from FACEBOOK_FRIENDS.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -10,6 +11,9 @@ namespace Facebook.Unity
         // The one local user a log-in signs in.
         private const string UserName = "Player";
         private const string UserId = "10000";
+
+        // The user's friends and their scores, name=score with a comma between ("Ann=40,Bob=7").
+        public const string FriendsVariable = "FACEBOOK_FRIENDS";
 
         private static int lastScore;
         private static int requestCount;
@@ -105,6 +109,7 @@ namespace Facebook.Unity
                     && int.TryParse(text, out score))
                 {
                     lastScore = score;
+                    Console.WriteLine("facebook: score " + score);
                     return Success(new Dictionary<string, object> { { "success", true } });
                 }
                 return Failure("unsupported POST " + query);
@@ -115,20 +120,43 @@ namespace Facebook.Unity
                 case "me":
                     return Success(new Dictionary<string, object> { { "first_name", UserName }, { "id", UserId } });
                 case "me/scores":
+                    return Success(Data(new List<object> { Entry(UserName, UserId, lastScore) }));
                 case "app/scores":
-                    return Success(ScoreList());
+                    List<object> scores = Friends();
+                    scores.Insert(0, Entry(UserName, UserId, lastScore));
+                    return Success(Data(scores));
                 case "me/friends":
-                    return Success(new Dictionary<string, object> { { "data", new List<object>() } });
+                    return Success(Data(Friends().ConvertAll(e => ((Dictionary<string, object>)e)["user"])));
                 default:
                     return Failure("unsupported GET " + query);
             }
         }
 
-        private static Dictionary<string, object> ScoreList()
+        private static Dictionary<string, object> Data(List<object> entries)
         {
-            Dictionary<string, object> user = new Dictionary<string, object> { { "name", UserName }, { "id", UserId } };
-            Dictionary<string, object> entry = new Dictionary<string, object> { { "score", lastScore }, { "user", user } };
-            return new Dictionary<string, object> { { "data", new List<object> { entry } } };
+            return new Dictionary<string, object> { { "data", entries } };
+        }
+
+        private static Dictionary<string, object> Entry(string name, string id, int score)
+        {
+            Dictionary<string, object> user = new Dictionary<string, object> { { "name", name }, { "id", id } };
+            return new Dictionary<string, object> { { "score", score }, { "user", user } };
+        }
+
+        // A score entry for each friend in FACEBOOK_FRIENDS, ids following the user's; a score that
+        // is not a number counts 0.
+        private static List<object> Friends()
+        {
+            List<object> entries = new List<object>();
+            string[] friends = (Environment.GetEnvironmentVariable(FriendsVariable) ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < friends.Length; i++)
+            {
+                string[] parts = friends[i].Split('=');
+                int score;
+                int.TryParse(parts.Length > 1 ? parts[1] : "", out score);
+                entries.Add(Entry(parts[0].Trim(), (10001 + i).ToString(), score));
+            }
+            return entries;
         }
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
@@ -140,35 +168,37 @@ namespace Facebook.Unity
         public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription,
             Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
         {
-            callback?.Invoke(Posted());
+            callback?.Invoke(Posted("shared " + link + " " + linkName));
         }
 
         public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL,
             FacebookDelegate<IShareResult> callback)
         {
-            callback?.Invoke(Posted());
+            callback?.Invoke(Posted("shared " + contentURL + " " + contentTitle));
         }
 
-        private static Result Posted()
+        private static Result Posted(string what)
         {
+            Console.WriteLine("facebook: " + what);
             return Success(new Dictionary<string, object> { { "postId", UserId + "_" + NextId() } });
         }
 
         public static void AppRequest(string message, OGActionType actionType, string objectId, IEnumerable<string> to,
             string data, string title, FacebookDelegate<IAppRequestResult> callback)
         {
-            callback?.Invoke(RequestSent(to));
+            callback?.Invoke(RequestSent(message, to));
         }
 
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters,
             IEnumerable<string> excludeIds, int? maxRecipients, string data, string title,
             FacebookDelegate<IAppRequestResult> callback)
         {
-            callback?.Invoke(RequestSent(to));
+            callback?.Invoke(RequestSent(message, to));
         }
 
-        private static Result RequestSent(IEnumerable<string> to)
+        private static Result RequestSent(string message, IEnumerable<string> to)
         {
+            Console.WriteLine("facebook: request " + message);
             return Success(new Dictionary<string, object>
             {
                 { "request", NextId() },
@@ -200,6 +230,7 @@ namespace Facebook.Unity
         {
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
             {
+                Console.WriteLine("facebook: invite " + appLinkUrl);
                 callback?.Invoke(Success(new Dictionary<string, object> { { "didComplete", true } }));
             }
         }

@@ -1,5 +1,7 @@
-// Stand-in for the OneSignal push SDK: the init builder keeps the received handler, tags are kept in memory,
-// and a stand-in-only Deliver plays the push server.
+// Stand-in for the OneSignal push SDK: the init builder keeps the received handler, tags sent and
+// deleted are printed ("push tag: key=value", "push tag deleted: key"), and a stand-in-only Deliver
+// plays the push server.
+using System;
 using System.Collections.Generic;
 
 public class OneSignal
@@ -23,9 +25,6 @@ public class OneSignal
     public delegate void NotificationReceived(OSNotification notification);
     public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-    // Stand-in only: the tags sent so far.
-    public static Dictionary<string, string> tags = new Dictionary<string, string>();
-
     private static NotificationReceived receivedHandler;
 
     public static UnityBuilder StartInit(string appId, string googleProjectNumber = null)
@@ -35,12 +34,12 @@ public class OneSignal
 
     public static void SendTag(string key, string value)
     {
-        tags[key] = value;
+        Console.WriteLine("push tag: " + key + "=" + value);
     }
 
     public static void DeleteTag(string key)
     {
-        tags.Remove(key);
+        Console.WriteLine("push tag deleted: " + key);
     }
 
     public static void SetLogLevel(LOG_LEVEL logLevel, LOG_LEVEL visualLevel)
@@ -60,11 +59,10 @@ public class OneSignal
         receivedHandler?.Invoke(new OSNotification { payload = payload });
     }
 
-    // Stand-in only (tests): forgets the handler and the tags.
+    // Stand-in only (tests): forgets the handler.
     public static void Reset()
     {
         receivedHandler = null;
-        tags.Clear();
     }
 
     public class UnityBuilder

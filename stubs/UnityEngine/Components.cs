@@ -1,5 +1,6 @@
 // Stand-in for Unity's camera, sprite, particle and audio types (UnityEngine): placeholders that
-// keep their settings; nothing is drawn, PlayOneShot prints "sound: <clip name>".
+// keep their settings; nothing is drawn, PlayOneShot prints "sound: <clip name>" and a particle
+// system's Play "particles: <object name>".
 using System;
 
 namespace UnityEngine
@@ -70,16 +71,13 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
+            Console.Out.WriteLine("particles: " + name);
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
