@@ -339,10 +339,10 @@ public class AdExpert : MonoBehaviour
         ResetCounter();
         ResetFlags();
         AnalyticsService.Report("Video_Ad_Started");
-        // Callback runs for every result; isCompleted is not checked here.
+        // Callback runs only for a video watched to the end.
         AdManager.ShowRewardVideo(isCompleted =>
         {
-            if (Callback != null)
+            if (isCompleted && Callback != null)
             {
                 Callback();
             }
@@ -384,7 +384,7 @@ public class AdExpert : MonoBehaviour
             Debug.Log("FirstAd Served ? : " + IsFirstAdServed());
         }
 
-        if (IStore.IsPurchased(".removead") && !IsFirstAdServed() && alreadyInRevival)
+        if (IStore.IsPurchased(".removead") || !IsFirstAdServed() || alreadyInRevival)
         {
             alreadyInRevival = false;
             return;

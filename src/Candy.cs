@@ -10,6 +10,7 @@ public class Candy : MonoBehaviour {
 
 	void OnEnable () {
 		isToAnimate = false;
+		fallingSpeed = 10f;
 		candyParticles.Stop ();
 		// Each time the candy is enabled it gets a new x between -0.7 and 0.7. The particles
 		// follow it so the burst appears where the candy was.

@@ -146,8 +146,7 @@ public class FBManager : MonoBehaviour
                 List<string> permissions = new List<string>() { "publish_actions" };
                 FB.LogInWithPublishPermissions(permissions, delegate (ILoginResult lresult)
                 {
-                    // This logs the outer read-login result, not lresult from the publish request.
-                    Debug.Log("publish " + result.ToString());
+                    Debug.Log("publish " + lresult.ToString());
                 });
             }
         }

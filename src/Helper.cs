@@ -121,14 +121,9 @@ public class Helper : MonoBehaviour
            Callback: () =>
            {
                rend.sprite = end;
-               instance.FadeTo(rend, rend.color, new Color(rend.color.r, rend.color.g, rend.color.b, 1.0f), time / 2);
+               instance.FadeTo(rend, rend.color, new Color(rend.color.r, rend.color.g, rend.color.b, 1.0f), time / 2, Callback);
            }
         );
-
-        if (Callback != null)
-        {
-            Callback();
-        }
     }
 
     public void FadeTo(Image image, Sprite start, Sprite end, float time, Action Callback = null)
@@ -146,14 +141,9 @@ public class Helper : MonoBehaviour
            Callback: () =>
            {
                image.sprite = end;
-               instance.FadeTo(image, image.color, new Color(image.color.r, image.color.g, image.color.b, 1.0f), time / 2);
+               instance.FadeTo(image, image.color, new Color(image.color.r, image.color.g, image.color.b, 1.0f), time / 2, Callback);
            }
         );
-
-        if (Callback != null)
-        {
-            Callback();
-        }
     }
 
     public void ScaleTo(GameObject obj, Vector3 start, Vector3 end, float time, Action Callback = null)

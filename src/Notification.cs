@@ -442,7 +442,7 @@ public class Notification : MonoBehaviour
     IEnumerator ShowingProgressBar(System.Action<bool> isShown)
     {
         canvas.SetActive(true);
-        StartCoroutine(Actions.FadeTo(NotificationPanel, 0.9f, 0.2f));
+        StartCoroutine(Actions.FadeTo(UIProgressBarPanel, 0.9f, 0.2f));
         UIParentProgressBar.SetActive(true);
         StartCoroutine(Actions.ZoomTo(UIProgressBarLoading, PV.VECTOR_1_P3, 0.2f));
         yield return PV.WAIT_FOR_P2;

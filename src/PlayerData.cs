@@ -128,8 +128,7 @@ public class PlayerData : MonoBehaviour
     void WatchVideoForPlayer()
     {
         watchVideoGO.SetActive(false);
-        AdExpert.instance.ShowVideoAd(null);
-        Invoke("GivePlayer", 1);
+        AdExpert.instance.ShowVideoAd(() => Invoke("GivePlayer", 1));
     }
 
     void GivePlayer()

@@ -41,6 +41,7 @@ public class PurchaseSceneManager : MonoBehaviour
         playerData = new PlayerData[PurchaseManager.instance.purchaseableItems.Length];
 
         characterHolderRect = characterHolder.GetComponent<RectTransform>();
+        characterHolderInitPos = characterHolderRect.anchoredPosition;
         characterHolderGrid = characterHolder.GetComponent<GridLayoutGroup>();
 
         currencyInfo.text = IStore.GetBalance("vc").ToString();

@@ -51,9 +51,8 @@ public class RubyForVideo : MonoBehaviour
     public void ShowVideo()
     {
         rubyForVideo.SetActive(false);
-        AdExpert.instance.ShowVideoAd();
-        // The 25-unit reward comes from a 1 s timer and does not depend on the video result.
-        Invoke("DoCelebration", 1.0f);
+        // The 25-unit reward comes 1 s after the video is watched to the end.
+        AdExpert.instance.ShowVideoAd(() => Invoke("DoCelebration", 1.0f));
     }
 
     public void DoCelebration()

@@ -13,6 +13,7 @@ public class Spring : MonoBehaviour
     void OnEnable()
     {
         isToAnimate = false;
+        fallingSpeed = 10f;
         transform.localPosition = new Vector3(Random.Range(-0.7f, 0.7f), 1f, 0);
     }
 

@@ -62,6 +62,10 @@ public class AppJobTests : GameTest
         n.HideProgressBar();
         Run("wait 0.5");
         Assert.DoesNotContain(" progress", State);
+        Assert.Equal(0f, n.NotificationPanel.color.a); // hiding leaves no dimmed panel behind
+        n.ShowProgressBar(s => shown = s);
+        Run("wait 0.5");
+        Assert.Equal(0.9f, n.UIProgressBarPanel.color.a, 3); // and the bar's own panel shows again
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -86,7 +90,11 @@ public class AppJobTests : GameTest
         Assert.Contains("sound: NotEnoughRuby", Printed);
         Assert.True(GameObject.Find("Characters").transform.localScale.x > 1.05f);
         Assert.Contains(",char1,WatchVideo,char2,", Shown);
+        AdManager.videoLoaded = false; // the video fails to show: char1 stays locked
         Run("click WatchVideo", "wait 1.2");
+        Assert.Contains("char1:locked", State);
+        AdManager.videoLoaded = true;
+        Run("click char1", "wait 0.1", "click WatchVideo", "wait 1.2");
         Assert.Contains("ad: rewarded video", Printed);
         Assert.Contains("char0:owned,char1:owned:selected,", State);
 
@@ -145,6 +153,11 @@ public class AppJobTests : GameTest
         AdManager.videoLoaded = false;
         Run("wait 3");
         Assert.DoesNotContain("RubyForVideo", Shown);
+        AdManager.videoLoaded = true;
+        Run("wait 3");
+        AdManager.videoLoaded = false; // the video fails to show: no reward
+        Run("click RubyForVideo", "wait 1.5");
+        Assert.Equal(0, IStore.GetBalance("vc"));
         AdManager.videoLoaded = true;
         Run("wait 3", "click RubyForVideo");
         Assert.Contains("ad: rewarded video", Printed);

@@ -130,6 +130,28 @@ public class PlayRulesTests : GameTest
     }
 
     [Fact]
+    public void AFallenCandyOrSpringFallsFromTheStartingSpeedWhenItsPlatformComesBack()
+    {
+        StartRun();
+        Platform p = Array.Find(Platforms(), q => q.platformId == Next().platformId + 2); // out of the player's reach
+        float[] first = null;
+        for (int use = 0; use < 2; use++)
+        {
+            p.gameObject.SetActive(false);
+            p.gameObject.SetActive(true); // the pool brings the platform back
+            p.candyObject.SetActive(true);
+            p.springObject.SetActive(true);
+            p.candyScript.isToAnimate = p.springScript.isToAnimate = true;
+            float candy = p.candyObject.transform.position.y, spring = p.springObject.transform.position.y;
+            Frames(30);
+            float[] fell = { candy - p.candyObject.transform.position.y, spring - p.springObject.transform.position.y };
+            first = first ?? fell;
+            Assert.Equal(first[0], fell[0], 4);
+            Assert.Equal(first[1], fell[1], 4);
+        }
+    }
+
+    [Fact]
     public void SpringEnlargesTheThirdPlatformOnUnlessItCarriesARock()
     {
         StartRun();

@@ -47,6 +47,7 @@ public class PopupAndShopRulesTests : GameTest
         {
             (TYPE.REVIVAL_BY_VIDEO, 30, true), (TYPE.REVIVAL_BY_COIN, 30, true), (TYPE.REVIVAL_BY_VIDEO, 29, false),
         };
+        PlayerPrefs.SetInt("keyFirstAd", 1); // revivals are offered once the first ad is served
         foreach (var row in table)
         {
             AdExpert.IsPeriodicVideoRevivalPending = false;
