@@ -234,12 +234,13 @@ public class FBManager : MonoBehaviour
         }
         else
         {
-            // Only an unknown-host error fires an event; other errors are dropped without notice.
+            // An unknown-host error fires its own event; any other error is a connection failure.
             if (result.Error.Contains("UnknownHostException"))
             {
                 FBActionHandler.FireFBEvent(FB_EVENTS.UNKNOWN_HOST);
                 return;
             }
+            FBActionHandler.FireFBEvent(FB_EVENTS.CONNECTION_FAILURE);
         }
     }
 

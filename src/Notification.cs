@@ -386,6 +386,13 @@ public class Notification : MonoBehaviour
                         isClicked = false;
                     });
                     break;
+                case TYPE.REVIVAL_BY_COIN:
+                    ClosePopUp((bool isClosed) =>
+                    {
+                        GameManager.instance.ExpertRevival();
+                        isClicked = false;
+                    });
+                    break;
                 // Resume comes before closing so that the scaled-time waits in ClosingPopUp can
                 // advance.
                 case TYPE.PAUSE:

@@ -63,6 +63,19 @@ public class PopupAndShopRulesTests : GameTest
     }
 
     [Fact]
+    public void ResumingACoinRevivalRestartsTheRunAndLeavesLaterPopupsWorking()
+    {
+        Load("GamePlay");
+        Stats.UpdateStats(12, 0, 1f);
+        Notification.Notify.OpenPopUp("T", "D", TYPE.REVIVAL_BY_COIN);
+        Run("wait 0.5", "click Popup0", "wait 1");
+        Assert.Contains("run=play score=12", State);
+        Notification.Notify.OpenPopUp("T", "D", TYPE.SUCCESS);
+        Run("wait 0.5", "click Popup2", "wait 0.5");
+        Assert.Contains("popup=none", State);
+    }
+
+    [Fact]
     public void PauseIsAlsoResumedByClosingItsPopup()
     {
         PlayerPrefs.SetInt("keyFirstTimeTutorial", 1);
