@@ -11,10 +11,6 @@ public class SocialService : MonoBehaviour
 	public const string LeaderboardID="YOUR_LEADERBOARD_ID";
 
 	public static SocialService instance;
-	
-	static Action<bool> alr;
-	static Action als;
-	static Action alt;
 
 	void Awake()
 	{

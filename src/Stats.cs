@@ -14,7 +14,6 @@ public class Stats : MonoBehaviour
     const string key_firstTime = "Key_firstTime";
     public static Stats instance;
     public Text UIBestScore, UIGamePlayed, UITotalScore, UIAverageScore, UITimeSpent;
-    static Dictionary<string, int> kp;
     void Awake()
     {
         // The first instance to wake is kept; later ones leave the static field alone.
