@@ -76,8 +76,7 @@ public class Difficulty : MonoBehaviour {
 	static float GetRandom (int a, int b) {
 		// Adding 1 makes b inclusive. For example, (90, 100) yields 0.90 to 1.00 in steps of 0.01.
 		int randChoice = UnityEngine.Random.Range (a, b + 1);
-		float newVal = randChoice/100f;
-		return newVal;
+		return randChoice/100f;
 	}
 
 	public static Vector3 GetScale () {
@@ -87,7 +86,6 @@ public class Difficulty : MonoBehaviour {
 	}
 
 	public static float GetY () {
-		int score = ScoreManager.score;
 		float randY = GetRandom (29, 41);
 
 		// The result lies between -4.1 and -2.9.
