@@ -157,12 +157,12 @@ public class Helper : MonoBehaviour
         while (t <= time)
         {
             float percentage = t / time;
-            // transform.transform is the same Transform; this sets scale relative to the parent.
-            obj.transform.transform.localScale = Vector3.Lerp(start, end, percentage);
+            // Sets scale relative to the parent.
+            obj.transform.localScale = Vector3.Lerp(start, end, percentage);
             yield return null;
             t += Time.deltaTime;
         }
-        obj.transform.transform.localScale = end;
+        obj.transform.localScale = end;
 
         if (Callback != null)
         {
@@ -205,11 +205,11 @@ public class Helper : MonoBehaviour
         {
             float percentage = t / time;
             // Moves in local space, relative to the parent.
-            obj.transform.transform.localPosition = Vector3.Lerp(start, end, percentage);
+            obj.transform.localPosition = Vector3.Lerp(start, end, percentage);
             yield return null;
             t += Time.deltaTime;
         }
-        obj.transform.transform.localPosition = end;
+        obj.transform.localPosition = end;
 
         if (Callback != null)
         {
@@ -233,7 +233,7 @@ public class Helper : MonoBehaviour
         while (t <= time)
         {
             float percentage = t / time;
-            obj.transform.transform.localPosition = Vector3.Lerp(obj.transform.transform.localPosition, end, percentage);
+            obj.transform.localPosition = Vector3.Lerp(obj.transform.localPosition, end, percentage);
             yield return null;
             t += Time.deltaTime;
 
@@ -243,7 +243,7 @@ public class Helper : MonoBehaviour
             }
         }
 
-        obj.transform.transform.localPosition = end;
+        obj.transform.localPosition = end;
 
         if (Callback != null)
         {
