@@ -1,8 +1,8 @@
-// The parts that the first commit left unjoined: the sign-in buttons and the shop's sliding holder.
+// The sign-in buttons and the shop's sliding holder.
 using UnityEngine;
 using Xunit;
 
-public class JoinTests : GameTest
+public class SignInAndShopHolderTests : GameTest
 {
     [Fact]
     public void SignInButtonGoesThroughSocialService()
